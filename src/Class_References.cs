@@ -61,7 +61,6 @@ namespace IxdaRix
         public static bool Find_complete;
         public static int Find_Total;
         public static int Found_ListCount;
-        public static int Found_PkeyNo;
         public static List<string> List_pkeys;
 
         // Window_Info: duplicate and missing checks

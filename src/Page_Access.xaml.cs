@@ -185,6 +185,24 @@ namespace IxdaRix
                     break;
                 }
             }
+
+            // The positions that DataGrid1_ColumnReordered saved are applied lowest first. A name
+            // or position that the table no longer has is passed over.
+            var DBname = Path.GetFileName(Class_References.Access_DB_Selected);
+            RegistryKey rk = Registry.CurrentUser.OpenSubKey(@"Software\NorveDex\IxdaRix\ColSortAccess" + @"\" + DBname + @"\" + Class_References.Access_tbl_Selected);
+            if (rk != null)
+            {
+                foreach (var name in rk.GetValueNames().OrderBy(n => Convert.ToInt32(rk.GetValue(n))))
+                {
+                    int position = Convert.ToInt32(rk.GetValue(name));
+                    DataGridColumn column = DataGrid1.Columns.FirstOrDefault(c => c.Header.ToString().Replace("__", "_") == name);
+                    if (column != null && position < DataGrid1.Columns.Count)
+                    {
+                        column.DisplayIndex = position;
+                    }
+                }
+                rk.Close();
+            }
         }
 
         private void Load_Selected_Table()
@@ -269,9 +287,6 @@ namespace IxdaRix
         {
 
             Class_References.NewRecord = true;
-            // The row count before the add is the index the new row will have, so it is selected
-            // below.
-            int RecordLast = TBL_ACCESS.Rows.Count;
 
 
             try
@@ -292,7 +307,8 @@ namespace IxdaRix
 
                 TBL_ACCESS.Rows.Add(newRow);
 
-                DataGrid1.SelectedIndex = RecordLast;
+                // The new row's own item is selected: in a sorted grid it may stand anywhere.
+                DataGrid1.SelectedItem = DataGrid1.Items.Cast<DataRowView>().First(item => item.Row == newRow);
                 // ScrollIntoView brings the row into view so that a row container exists for the
                 // focus move below.
                 DataGrid1.ScrollIntoView(DataGrid1.Items[DataGrid1.SelectedIndex], DataGrid1.Columns[Class_References.col_index]);
@@ -597,9 +613,9 @@ namespace IxdaRix
                             try
                             {
                                 string oldValue3 = Convert.ToString(Class_References.PK_Value);
-                                // Under a text key, any column that isn't String or Boolean is
-                                // treated as a whole number.
-                                int NewValue = Convert.ToInt32(Class_References.NewValue);
+                                // Under a text key, any column that isn't String or Boolean gets
+                                // the value converted to the column's own type.
+                                object NewValue = Convert.ChangeType(Class_References.NewValue, fieldExist.DataType, System.Globalization.CultureInfo.InvariantCulture);
 
                                 UPDATECell.Connection = OLEConnection_ACCESS;
                                 UPDATECell.CommandText = "UPDATE [" + Class_References.Selected_TBL + "] SET [" + Class_References.SelectedColname + "] = ?" +
@@ -676,8 +692,8 @@ namespace IxdaRix
 
         /// <summary>
         /// Puts the edited value into the pending new row and then lets the adapter INSERT it with
-        /// the builder's commands. SelectedColindex is a display index, so it matches the DataRow
-        /// column only while the columns keep their original order.
+        /// the builder's commands. The value goes into the column named SelectedColname, whatever
+        /// the column's display position.
         /// </summary>
         private void UpdateNewRow()
         {
@@ -686,7 +702,7 @@ namespace IxdaRix
 
                 try
                 {
-                    newRow[Class_References.SelectedColindex] = Class_References.NewValue;
+                    newRow[Class_References.SelectedColname] = Class_References.NewValue;
                 }
                 catch (System.Exception ex)
                 {
@@ -821,11 +837,6 @@ namespace IxdaRix
                 }
                 UPDATECell.ExecuteNonQuery();
 
-                // AcceptChanges runs before the local Delete, so the adapter doesn't try to delete
-                // the row a second time.
-                TBL_ACCESS.AcceptChanges();
-                Adapter_ACCESS.Update(TBL_ACCESS);
-
 
 
                 var index = DataGrid1.SelectedIndex;
@@ -836,6 +847,10 @@ namespace IxdaRix
 
                 row.Delete();
 
+                // AcceptChanges runs after the local Delete, so the row leaves the table and the
+                // adapter doesn't try to delete it a second time.
+                TBL_ACCESS.AcceptChanges();
+                Adapter_ACCESS.Update(TBL_ACCESS);
 
             }
         }
@@ -849,15 +864,15 @@ namespace IxdaRix
             DataGrid1.SelectionMode = DataGridSelectionMode.Single;
 
 
-            // col_index is set to the display index of the searched column, and the scroll and
-            // focus below use it.
+            // col_index is set to the searched column's place in DataGrid1.Columns, and the scroll
+            // and focus below use it.
             foreach (DataGridColumn col in DataGrid1.Columns)
             {
                 var header = col.Header.ToString().Replace("__", "_");
                 
                 if (header == Class_References.SelectedColname)
                 {
-                    Class_References.col_index = col.DisplayIndex;
+                    Class_References.col_index = DataGrid1.Columns.IndexOf(col);
                 }
             }
 
@@ -872,9 +887,9 @@ namespace IxdaRix
                 System.Data.DataRow[] foundRows;
 
 
-                // The match rule is picked from the runtime type of the first row's value. Int32
-                // columns use equality and anything else uses a LIKE substring match.
-                Type fieldPK = TBL_ACCESS.Rows[0][Class_References.SelectedColname].GetType();
+                // The match rule is picked from the column's type. Int32 columns use equality and
+                // anything else uses a LIKE substring match on the value as text.
+                Type fieldPK = TBL_ACCESS.Columns[Class_References.SelectedColname].DataType;
 
                 if (fieldPK == typeof(int))
                 {
@@ -897,7 +912,7 @@ namespace IxdaRix
                     // Single quotes are doubled so a value such as O'Neil stays inside the quoted
                     // LIKE literal.
                     string findText = (Class_References.Find_this ?? "").Replace("'", "''");
-                    foundRows = TBL_ACCESS.Select(Class_References.SelectedColname + " like '%" + findText + "%'");
+                    foundRows = TBL_ACCESS.Select("Convert(" + Class_References.SelectedColname + ", 'System.String') like '%" + findText + "%'");
                 }
 
                 Class_References.Find_Total = foundRows.Length;
@@ -998,9 +1013,9 @@ namespace IxdaRix
         private void Datagrid1_CM_CopyRecord(object sender, RoutedEventArgs e)
         {
             copyIntRow = DataGrid1.SelectedIndex;
-            // The row index is taken from the grid's SelectedIndex, which matches TBL_ACCESS.Rows
-            // only while the grid is unsorted and shows every row.
-            sourceRow = TBL_ACCESS.Rows[copyIntRow];
+            // The row is taken from the selected item, so it is the row shown even in a sorted
+            // grid.
+            sourceRow = ((DataRowView)DataGrid1.SelectedItem).Row;
         }
 
         private void Datagrid1_CM_PasteRecord(object sender, RoutedEventArgs e)
@@ -1024,7 +1039,7 @@ namespace IxdaRix
         private void CopyCommand(object sender, ExecutedRoutedEventArgs e)
         {
             copyIntRow = DataGrid1.SelectedIndex;
-            sourceRow = TBL_ACCESS.Rows[copyIntRow];
+            sourceRow = ((DataRowView)DataGrid1.SelectedItem).Row;
         }
 
         private void PasteCommand(object sender, ExecutedRoutedEventArgs e)
@@ -1055,12 +1070,10 @@ namespace IxdaRix
         /// </summary>
         private void Datagrid1_CM_AddPasteRecord(object sender, RoutedEventArgs e)
         {
-            int newRowNum = TBL_ACCESS.Rows.Count;
-
             Class_References.NewRecord = true;
 
             copyIntRow = DataGrid1.SelectedIndex;
-            sourceRow = TBL_ACCESS.Rows[copyIntRow];
+            sourceRow = ((DataRowView)DataGrid1.SelectedItem).Row;
 
             newRow = TBL_ACCESS.NewRow();
             // Clone copies the array of values. Reference-type values stay shared, but the field
@@ -1077,7 +1090,7 @@ namespace IxdaRix
             }
 
             TBL_ACCESS.Rows.Add(newRow);
-            DataGrid1.SelectedIndex = newRowNum;
+            DataGrid1.SelectedItem = DataGrid1.Items.Cast<DataRowView>().First(item => item.Row == newRow);
             DataGrid1.ScrollIntoView(DataGrid1.Items[DataGrid1.SelectedIndex], DataGrid1.Columns[Class_References.col_index]);
 
             DataGridRow rowcont = (DataGridRow)DataGrid1.ItemContainerGenerator.ContainerFromItem(DataGrid1.Items[DataGrid1.SelectedIndex]);
@@ -1215,8 +1228,8 @@ namespace IxdaRix
         }
 
         /// <summary>
-        /// Lists the key numbers in the range from the start box up to, but not including, the stop
-        /// box that no row uses. For example, from 1 to 1000 checks 1 to 999.
+        /// Lists the key numbers in the range from the start box to the stop box, both included, that
+        /// no row uses. For example, from 1 to 1000 checks 1 to 1000.
         /// </summary>
         private void Datagrid1_CM_Missing(object sender, RoutedEventArgs e)
         {
@@ -1237,7 +1250,7 @@ namespace IxdaRix
             Console.WriteLine(txt_mnu_stopNo.Text);
 
 
-            for (int i = startingNo; i < stopingNo; i++)
+            for (int i = startingNo; i <= stopingNo; i++)
             {
                 // Each number scans every row and converts its key to Int32, so the menu is only
                 // shown on the key column.
@@ -1816,6 +1829,7 @@ namespace IxdaRix
             if (!TBL_ACCESS.Columns.Contains("REFERENCE") && !TBL_ACCESS.Columns.Contains("ID"))
             {
                 MessageBox.Show("REFERENCE or ID column dont exist in table\nSystem can not create Primary Key", "Primary Key Error", MessageBoxButton.OK, MessageBoxImage.Hand);
+                return;
             }
             else
             {

@@ -261,7 +261,7 @@ namespace IxdaRix
 
             if (TBL_SQL.Rows.Count > 0)
             {
-                if (Class_References.PK_Type != null)
+                if (Class_References.PK_TBL != null)
                 {
                     Type type = TBL_SQL.Rows[0][Class_References.PK_TBL].GetType();
                     Class_References.PK_Type = type.Name;
@@ -314,7 +314,6 @@ namespace IxdaRix
 
         private void Add_New_Record()
         {            
-            int iRec = TBL_SQL.Rows.Count;
             //ID must get set
             try
             {                                            
@@ -333,7 +332,7 @@ namespace IxdaRix
 
                 TBL_SQL.Rows.Add(newRow);
 
-                DataGrid1.SelectedIndex = iRec;
+                DataGrid1.SelectedItem = DataGrid1.Items.Cast<DataRowView>().First(item => item.Row == newRow); //In a sorted grid the new row may stand anywhere
                 DataGrid1.ScrollIntoView(DataGrid1.Items[DataGrid1.SelectedIndex], DataGrid1.Columns[Class_References.col_index]);
 
                 // Set focus on the new row
@@ -524,7 +523,7 @@ namespace IxdaRix
                         if (!string.IsNullOrEmpty(Class_References.NewValue))
                         {
                             string currValStr = System.Convert.ToString(Class_References.PK_Value);
-                            int newVal = System.Convert.ToInt32(Class_References.NewValue);
+                            object newVal = Convert.ChangeType(Class_References.NewValue, TBL_SQL.Columns[Class_References.SelectedColname].DataType, System.Globalization.CultureInfo.InvariantCulture);
 
                             cmd.Connection = Connection_SQL;
                             cmd.CommandText = "UPDATE [" + Class_References.Selected_TBL + "] SET [" + Class_References.SelectedColname + "] = @newValue where " + Class_References.PK_TBL + " = @pkValue";
@@ -554,7 +553,7 @@ namespace IxdaRix
                         if (!string.IsNullOrEmpty(Class_References.NewValue))
                         {
                             int currVal = System.Convert.ToInt32(Class_References.PK_Value);
-                            int newVal = System.Convert.ToInt32(Class_References.NewValue);
+                            object newVal = Convert.ChangeType(Class_References.NewValue, TBL_SQL.Columns[Class_References.SelectedColname].DataType, System.Globalization.CultureInfo.InvariantCulture);
 
                             cmd.Connection = Connection_SQL;
                             cmd.CommandText = "UPDATE [" + Class_References.Selected_TBL + "] SET [" + Class_References.SelectedColname + "] = @newValue where " + Class_References.PK_TBL + " = @pkValue";
@@ -577,7 +576,7 @@ namespace IxdaRix
             {
                 try
                 {
-                    newRow[Class_References.SelectedColindex] = Class_References.NewValue;
+                    newRow[Class_References.SelectedColname] = Class_References.NewValue;
                 }
                 catch (Exception ex)
                 {
@@ -686,13 +685,13 @@ namespace IxdaRix
             DataGrid1.SelectionMode = DataGridSelectionMode.Single;
 
 
-            //Get display index for sorted DataGrid column
+            //Get the searched column's place in DataGrid1.Columns
             foreach (DataGridColumn column in DataGrid1.Columns)
             {
                 String colName = column.Header.ToString().Replace("__", "_");
                 if (colName == Class_References.SelectedColname) //[ID_NO]
                 {
-                    Class_References.col_index = column.DisplayIndex;
+                    Class_References.col_index = DataGrid1.Columns.IndexOf(column);
                 }                
             }
 
@@ -704,7 +703,7 @@ namespace IxdaRix
                 Class_References.Find_Total = 0;
 
 
-                Type type = TBL_SQL.Rows[0][Class_References.SelectedColname].GetType();
+                Type type = TBL_SQL.Columns[Class_References.SelectedColname].DataType;
 
                 DataRow[] DR;
 
@@ -731,7 +730,7 @@ namespace IxdaRix
                 }
                 else
                 {
-                    DR = TBL_SQL.Select(Class_References.SelectedColname + " like '%" + (Class_References.Find_this ?? "").Replace("'", "''") + "%'");
+                    DR = TBL_SQL.Select("Convert(" + Class_References.SelectedColname + ", 'System.String') like '%" + (Class_References.Find_this ?? "").Replace("'", "''") + "%'");
                     
                 }
                
@@ -774,7 +773,6 @@ namespace IxdaRix
                     EvnSQL_TriggerHideNext.Invoke();
                     return;
                 }
-                Class_References.Found_PkeyNo = System.Convert.ToInt32(Class_References.List_pkeys[Class_References.Found_ListCount]);
                 Class_References.Found_ListCount = Class_References.Found_ListCount + 1;
             }
 
@@ -894,15 +892,13 @@ namespace IxdaRix
         private void Datagrid1_CM_CopyRecord(object sender, RoutedEventArgs e)
         {
             //get the source row to copy
-            int sourceRowIndex = DataGrid1.SelectedIndex;
-            sourceRow = TBL_SQL.Rows[sourceRowIndex];
+            sourceRow = ((DataRowView)DataGrid1.SelectedItem).Row;
         }
 
         private void Datagrid1_CM_PasteRecord(object sender, RoutedEventArgs e)
         {
             //get destination row to paste data 
-            int destRowIndex = DataGrid1.SelectedIndex;
-            DataRow destRow = TBL_SQL.Rows[destRowIndex];
+            DataRow destRow = ((DataRowView)DataGrid1.SelectedItem).Row;
 
             //paste data to the selected destination row
             destRow.ItemArray = sourceRow.ItemArray.Clone() as object[];
@@ -910,15 +906,13 @@ namespace IxdaRix
 
         private void CopyCommand(object sender, ExecutedRoutedEventArgs e)
         {
-            int sourceRowIndex = DataGrid1.SelectedIndex;
-            sourceRow = TBL_SQL.Rows[sourceRowIndex];
+            sourceRow = ((DataRowView)DataGrid1.SelectedItem).Row;
             Console.WriteLine("copy");
         }
 
         private void PasteCommand(object sender, ExecutedRoutedEventArgs e)
         {
-            int destRowIndex = DataGrid1.SelectedIndex;
-            DataRow destRow = TBL_SQL.Rows[destRowIndex];
+            DataRow destRow = ((DataRowView)DataGrid1.SelectedItem).Row;
 
             //paste data to the selected destination row
             destRow.ItemArray = sourceRow.ItemArray.Clone() as object[];
@@ -942,13 +936,12 @@ namespace IxdaRix
         #region RIGT_CLICK header menu
         private void Datagrid1_CM_AddPasteRecord(object sender, RoutedEventArgs e)
         {
-            int iRec = TBL_SQL.Rows.Count;
             //ID must get set
             Class_References.NewRecord = true;
 
             //get the source row to copy
             copyIntRow = DataGrid1.SelectedIndex;
-            sourceRow = TBL_SQL.Rows[copyIntRow];
+            sourceRow = ((DataRowView)DataGrid1.SelectedItem).Row;
 
             newRow = TBL_SQL.NewRow();
             newRow.ItemArray = sourceRow.ItemArray.Clone() as object[];
@@ -967,7 +960,7 @@ namespace IxdaRix
 
             TBL_SQL.Rows.Add(newRow);
 
-            DataGrid1.SelectedIndex = iRec;
+            DataGrid1.SelectedItem = DataGrid1.Items.Cast<DataRowView>().First(item => item.Row == newRow); //In a sorted grid the new row may stand anywhere
             DataGrid1.ScrollIntoView(DataGrid1.Items[DataGrid1.SelectedIndex], DataGrid1.Columns[Class_References.col_index]);
 
             // Set focus on the new row
@@ -1103,7 +1096,7 @@ namespace IxdaRix
            
             Console.WriteLine(txt_mnu_stopNo.Text);
 
-            for (int i = startVal; i < stopVal; i++)
+            for (int i = startVal; i <= stopVal; i++)
             {
                 bool exist = TBL_SQL.Select().ToList().Exists(row => Convert.ToInt32(row[Class_References.PK_TBL]) == i);
 
@@ -1809,6 +1802,7 @@ namespace IxdaRix
             if(!TBL_SQL.Columns.Contains("REFERENCE") && !TBL_SQL.Columns.Contains("ID"))
             {
                 System.Windows.MessageBox.Show("REFERENCE or ID column dont exist in table\nSystem can not create Primary Key", "Primary Key Error", MessageBoxButton.OK, MessageBoxImage.Error);
+                return;
             }
             else
             {
