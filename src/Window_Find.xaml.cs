@@ -28,7 +28,6 @@ namespace IxdaRix
             Page_SQL.EvnSQL_TriggerHideNext += Hide_Next;
 
             Closed += Window_Find_Closed;
-            txt_Find.Focus();
         }
 
         private void btn_Find_Click(object sender, RoutedEventArgs e)

@@ -23,7 +23,6 @@ namespace IxdaRix
 
             Title = Class_References.MessageType == "CopyTBL" ? "Copy table" : "Rename table";
             txt_Message.Text = Title + " " + table + " to:";
-            txt_NewName.Focus();
         }
 
         private void btn_OK_Click(object sender, RoutedEventArgs e)
