@@ -15,6 +15,8 @@ namespace IxdaRix
         /// </summary>
         public static event EventHandler Event_SelectAccessDB;
 
+        private Page_SQL page_SQL;
+
         public MainWindow()
         {
             InitializeComponent();
@@ -69,8 +71,9 @@ namespace IxdaRix
 
         /// <summary>
         /// Both pages join static events in their constructors and never leave them, so only one
-        /// Page_SQL is made in a run and Connect stays off after it. The page itself says when a
-        /// field is empty or the login fails.
+        /// Page_SQL is made in a run: the first Connect makes it, a later Connect has it list the
+        /// databases again. The page itself says when the login fails, and on the first Connect also
+        /// when a field is empty.
         /// </summary>
         private void btn_Connect_Click(object sender, RoutedEventArgs e)
         {
@@ -78,8 +81,18 @@ namespace IxdaRix
             Class_References.SQL_Username = txt_SQLUsername.Text;
             Class_References.SQL_Password = txt_SQLPassword.Password;
 
-            btn_Connect.IsEnabled = false;
-            content_SQL.Content = new Page_SQL();
+            if (page_SQL == null)
+            {
+                page_SQL = new Page_SQL();
+                content_SQL.Content = page_SQL;
+            }
+            else
+            {
+                page_SQL.Get_SQLDatabases();
+            }
+
+            // A second listing would add every database again.
+            btn_Connect.IsEnabled = page_SQL.ListBox_SQLDB.Items.Count == 0;
         }
 
         private void tab_Main_SelectionChanged(object sender, SelectionChangedEventArgs e)

@@ -103,7 +103,7 @@ namespace IxdaRix
         }
 
         #region Init load
-        private void Get_SQLDatabases()
+        internal void Get_SQLDatabases()
         {
             Console.WriteLine("Instance Name = " + Class_References.SQL_InstanceName);
             Console.WriteLine("User ID = " + Class_References.SQL_Username);
