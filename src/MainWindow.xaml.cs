@@ -15,6 +15,7 @@ namespace IxdaRix
         /// </summary>
         public static event EventHandler Event_SelectAccessDB;
 
+        private Page_Access page_Access;
         private Page_SQL page_SQL;
 
         public MainWindow()
@@ -29,7 +30,8 @@ namespace IxdaRix
             Page_SQL.EvnSQL_TriggerAddrecordStatus += Show_RecordCount;
             Page_Access.EvnAccess_TriggerUpdateDB += Reload_AccessTables;
 
-            frame_Access.Content = new Page_Access();
+            page_Access = new Page_Access();
+            frame_Access.Content = page_Access;
         }
 
         private void Show_RecordCount()
@@ -105,6 +107,23 @@ namespace IxdaRix
 
             Class_References.Selected_View = tab_Main.SelectedItem == tab_SQL ? "SQL" : "Access";
             Console.WriteLine("View: " + Class_References.Selected_View);
+
+            // Both views keep their table, key, cell and new record in the one Class_References:
+            // the view shown loads its selected table again, so that its edits go to that table.
+            Class_References.NewRecord = false;
+
+            if (tab_Main.SelectedItem == tab_SQL)
+            {
+                if (page_SQL != null)
+                {
+                    page_SQL.Load_Table_CheckList();
+                    page_SQL.Sort_DataGrid();
+                }
+            }
+            else if (page_Access != null)
+            {
+                page_Access.UpdateTable();
+            }
         }
     }
 }

@@ -153,7 +153,7 @@ namespace IxdaRix
             Sort_DataGrid();
         }
 
-        private void UpdateTable()
+        internal void UpdateTable()
         {
             if (ListBox_Tables.SelectedItem == null)
             {

@@ -218,7 +218,7 @@ namespace IxdaRix
         }
 
 
-        private void Load_Table_CheckList()
+        internal void Load_Table_CheckList()
         {
             //Clear Parms
             Class_References.Selected_TBL = null;
@@ -284,7 +284,7 @@ namespace IxdaRix
             }
         }
 
-        private void Sort_DataGrid()
+        internal void Sort_DataGrid()
         {                    
             int indexToMove = -1;
             for (int i = 0; i < DataGrid1.Columns.Count; i++)
