@@ -714,15 +714,16 @@ namespace IxdaRix
             {
                 Adapter_ACCESS.Update(TBL_ACCESS);
                 // NewRecord is cleared only after a successful Update. If the Update fails, the
-                // row stays pending and later edits go back through this method.
+                // user is told why, the row stays pending and later edits go back through this
+                // method.
                 Class_References.NewRecord = false;
                 Class_References.RecordCount = TBL_ACCESS.Rows.Count;
 
                 EvnAccess_TriggerAddrecordStatus();
             }
-            catch
+            catch (System.Exception ex)
             {
-
+                MessageBox.Show("New record not saved\n" + ex.Message, "Record Add Error", MessageBoxButton.OK, MessageBoxImage.Hand);
             }
         }
 
@@ -781,9 +782,9 @@ namespace IxdaRix
         /// </summary>
         private void Remove_Record()
         {
-            // Whether the key parameter is sent as Int32 or as string depends on whether the
-            // captured key text parses as a whole number.
-            bool isNum = Int32.TryParse(Class_References.PK_Value, out int number1);
+            // The key parameter is sent as Int32 only when the key column is not text and the
+            // captured key text parses as a whole number, as UPDATE does by PK_Type.
+            bool isNum = Class_References.PK_Type != "String" && Int32.TryParse(Class_References.PK_Value, out int number1);
 
             string oldValue1 = "";
 
@@ -1022,8 +1023,11 @@ namespace IxdaRix
         {
             DataRow newDR = newRow;
             // The values of the copied row go into the row created by the last add. Both newRow
-            // and sourceRow must already be set.
+            // and sourceRow must already be set. The new row keeps its placeholder key, because
+            // the copied key would clash with the original's unique key.
+            object placeholderKey = newDR[Class_References.PK_TBL];
             newDR.ItemArray = sourceRow.ItemArray.Clone() as object[]; //Array of data
+            newDR[Class_References.PK_TBL] = placeholderKey;
         }
 
         private void DataGrid1_KeyDown(object sender, KeyEventArgs e)
@@ -1045,7 +1049,9 @@ namespace IxdaRix
         private void PasteCommand(object sender, ExecutedRoutedEventArgs e)
         {
             DataRow newDR = newRow;
+            object placeholderKey = newDR[Class_References.PK_TBL];
             newDR.ItemArray = sourceRow.ItemArray.Clone() as object[]; //Array of data
+            newDR[Class_References.PK_TBL] = placeholderKey;
         }
 
         private void DeleteCommand(object sender, ExecutedRoutedEventArgs e)
@@ -1243,9 +1249,13 @@ namespace IxdaRix
 
             ArrayList missingFound = new ArrayList();
 
-            // Convert.ToInt32 throws on a box that is empty or not numeric.
-            int startingNo = Convert.ToInt32(txt_mnu_startNo.Text);
-            int stopingNo = Convert.ToInt32(txt_mnu_stopNo.Text);
+            // A box that is empty or not a whole number is reported, and nothing is searched.
+            if (!Int32.TryParse(txt_mnu_startNo.Text, out int startingNo) || !Int32.TryParse(txt_mnu_stopNo.Text, out int stopingNo))
+            {
+                MessageBox.Show("From and to must be whole numbers", "Search Error", MessageBoxButton.OK, MessageBoxImage.Exclamation);
+                this.Cursor = Cursors.Arrow;
+                return;
+            }
 
             Console.WriteLine(txt_mnu_stopNo.Text);
 
@@ -1472,9 +1482,10 @@ namespace IxdaRix
                 Console.WriteLine("Primary Col = " + PKname);
 
                 DeleteTable();
-                InsertFromDefault();
-
-                MessageBox.Show("Selected table update completed", "Update Completed", MessageBoxButton.OK, MessageBoxImage.Asterisk);
+                if (InsertFromDefault())
+                {
+                    MessageBox.Show("Selected table update completed", "Update Completed", MessageBoxButton.OK, MessageBoxImage.Asterisk);
+                }
 
                 open_Connection();
                 Load_Selected_Table();
@@ -1512,9 +1523,10 @@ namespace IxdaRix
 
         /// <summary>
         /// Copies the selected table from the default database into the working database, then adds
-        /// back the unique indexes and the primary key that SELECT INTO leaves out.
+        /// back the unique indexes and the primary key that SELECT INTO leaves out. When the copy
+        /// fails, the user is told and false is returned.
         /// </summary>
-        private void InsertFromDefault()
+        private bool InsertFromDefault()
         {
 
             var DBname = Path.GetFileName(Class_References.Access_DB_Selected);
@@ -1545,10 +1557,10 @@ namespace IxdaRix
                             copyCommand.ExecuteNonQuery();
                         }
                     }
-                    catch (Exception)
+                    catch (Exception ex)
                     {
-
-
+                        MessageBox.Show(Class_References.Access_tbl_Selected + " Table can not be copied from the default database.\nUpdate cant be performed!\n" + ex.Message, "Update Error", MessageBoxButton.OK, MessageBoxImage.Warning);
+                        return false;
                     }
                 }
             }
@@ -1590,6 +1602,7 @@ namespace IxdaRix
             destConn.Close();
 
             Console.WriteLine("Data copied successfully.");
+            return true;
         }
 
 
@@ -1604,6 +1617,7 @@ namespace IxdaRix
             var listpath = path + @"\AccTBL_" + DBname + ".lst";
 
             IEnumerable<string> lines = System.IO.File.ReadLines(listpath);
+            bool completed = true;
 
             foreach (var line in lines)
             {
@@ -1616,14 +1630,18 @@ namespace IxdaRix
                 PKname = GetPKsourceTBL(Class_References.Access_tbl_Selected);
                 GetSourceTBLIndexCols();
                 DeleteTable();
-                InsertFromDefault();
+                completed &= InsertFromDefault();
             }
 
-            MessageBox.Show("Selected table list update completed", "Update Completed", MessageBoxButton.OK, MessageBoxImage.Asterisk);
+            if (completed)
+            {
+                MessageBox.Show("Selected table list update completed", "Update Completed", MessageBoxButton.OK, MessageBoxImage.Asterisk);
+            }
 
 
-            open_Connection();
-            Load_Selected_Table();
+            // The table selected in the list is loaded again under its own name, not the last
+            // listed table.
+            UpdateTable();
         }
 
         /// <summary>
@@ -1691,8 +1709,8 @@ namespace IxdaRix
                 DataTable dt = conn.GetOleDbSchemaTable(OleDbSchemaGuid.Primary_Keys, new object[] { null, null, table });
                 if (dt.Rows.Count > 0)
                 {
-                    // The return here leaves OLEConnection_sourceDB open, and the next call closes
-                    // it at the top.
+                    // The schema rows are already read, so the connection is closed first.
+                    OLEConnection_sourceDB.Close();
                     return dt.Rows[0]["COLUMN_NAME"].ToString();
                 }
             }
@@ -1729,6 +1747,7 @@ namespace IxdaRix
             var xx = e.Column.DisplayIndex;
 
             rk.SetValue(testt1, xx);
+            rk.Close();
 
 
 
@@ -1918,6 +1937,7 @@ namespace IxdaRix
                     catch (Exception ex)
                     {
                         Console.WriteLine("An error occurred: " + ex.Message);
+                        MessageBox.Show("Table " + tableName + " was not deleted.\n" + ex.Message, "Delete Table", MessageBoxButton.OK, MessageBoxImage.Warning);
                     }
                 }
 
