@@ -592,8 +592,9 @@ namespace IxdaRix
                 Class_References.RecordCount = TBL_SQL.Rows.Count;
                 EvnSQL_TriggerAddrecordStatus.Invoke(); //Show Recordcount On Page
             }
-            catch
+            catch (Exception ex)
             {
+                MessageBox.Show("New record not saved\n" + ex.Message, "Record Add Error", MessageBoxButton.OK, MessageBoxImage.Error);
                 EvnSQL_TriggerAddrecordStatus.Invoke(); //Show Recordcount On Page
             }
         }
@@ -852,11 +853,13 @@ namespace IxdaRix
             }
             else
             {
-                int currVal = System.Convert.ToInt32(Class_References.PK_Value);
+                //A text key is sent as text, any other key as a whole number, as in UpdateCell
+                object currVal = Class_References.PK_Type == "String" ? (object)Class_References.PK_Value : System.Convert.ToInt32(Class_References.PK_Value);
 
                 SqlCommand cmd = new SqlCommand();
                 cmd.Connection = Connection_SQL;
-                cmd.CommandText = "DELETE FROM " + Class_References.Selected_TBL + " WHERE " + Class_References.PK_TBL + " = " + currVal + "";
+                cmd.CommandText = "DELETE FROM " + Class_References.Selected_TBL + " WHERE " + Class_References.PK_TBL + " = @pkValue";
+                cmd.Parameters.AddWithValue("@pkValue", currVal);
                 cmd.ExecuteNonQuery();
 
                 TBL_SQL.AcceptChanges();
@@ -900,8 +903,10 @@ namespace IxdaRix
             //get destination row to paste data 
             DataRow destRow = ((DataRowView)DataGrid1.SelectedItem).Row;
 
-            //paste data to the selected destination row
+            //paste data to the selected destination row, which keeps its own key
+            object destKey = destRow[Class_References.PK_TBL];
             destRow.ItemArray = sourceRow.ItemArray.Clone() as object[];
+            destRow[Class_References.PK_TBL] = destKey;
         }
 
         private void CopyCommand(object sender, ExecutedRoutedEventArgs e)
@@ -914,8 +919,10 @@ namespace IxdaRix
         {
             DataRow destRow = ((DataRowView)DataGrid1.SelectedItem).Row;
 
-            //paste data to the selected destination row
+            //paste data to the selected destination row, which keeps its own key
+            object destKey = destRow[Class_References.PK_TBL];
             destRow.ItemArray = sourceRow.ItemArray.Clone() as object[];
+            destRow[Class_References.PK_TBL] = destKey;
             Console.WriteLine("paste");
         }
 
@@ -1090,8 +1097,11 @@ namespace IxdaRix
 
             ArrayList missingList = new ArrayList();
 
-            int startVal = Convert.ToInt32(txt_mnu_startNo.Text);
-            int stopVal = Convert.ToInt32(txt_mnu_stopNo.Text);
+            if (!int.TryParse(txt_mnu_startNo.Text, out int startVal) || !int.TryParse(txt_mnu_stopNo.Text, out int stopVal))
+            {
+                MessageBox.Show("From and to must be whole numbers", "Search Error", MessageBoxButton.OK, MessageBoxImage.Exclamation);
+                return;
+            }
 
            
             Console.WriteLine(txt_mnu_stopNo.Text);
@@ -1750,6 +1760,7 @@ namespace IxdaRix
                 if (columns.Rows.Count > 0)
                 {
                    Console.WriteLine(columns.Rows[0]["COLUMN_NAME"].ToString());
+                    OLEConnection_sourceDB.Close();
                     return columns.Rows[0]["COLUMN_NAME"].ToString();
                 }
             }
@@ -1930,6 +1941,7 @@ namespace IxdaRix
                     catch (Exception ex)
                     {
                         Console.WriteLine("An error occurred: " + ex.Message);
+                        MessageBox.Show("Table " + sTBLname + " was not deleted.\n" + ex.Message, "Delete Table", MessageBoxButton.OK, MessageBoxImage.Warning);
                     }
                 }
             }
