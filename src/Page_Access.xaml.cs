@@ -1567,39 +1567,42 @@ namespace IxdaRix
 
 
             string destConnection = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + Class_References.Access_DB_Selected + ";Persist Security Info=False";
-            OleDbConnection destConn = new OleDbConnection(destConnection);
-            destConn.Open();
-
-
-            int i = 0;
-
-            foreach (var col in Class_References.ListSourceTBL_Indexes)
+            // The using block closes the connection even when an index or key command throws.
+            using (OleDbConnection destConn = new OleDbConnection(destConnection))
             {
-                Console.WriteLine("Create Index = " + col);
+                destConn.Open();
 
-                // The primary-key column is skipped here because the ALTER TABLE below gives it
-                // the primary-key constraint.
-                if (col != PKname)
+
+                int i = 0;
+
+                foreach (var col in Class_References.ListSourceTBL_Indexes)
                 {
-                    // Indexes are named idx0, idx1 and so on, and the counter only moves on when
-                    // an index is actually created.
-                    string createIndexQuery = "CREATE UNIQUE INDEX idx" + i + " ON " + Class_References.Access_tbl_Selected + " (" + col + ")";
-                    OleDbCommand createIndexCommand = new OleDbCommand(createIndexQuery, destConn);
-                    createIndexCommand.ExecuteNonQuery();
+                    Console.WriteLine("Create Index = " + col);
 
-                    i++;
+                    // The primary-key column is skipped here because the ALTER TABLE below gives it
+                    // the primary-key constraint.
+                    if (col != PKname)
+                    {
+                        // Indexes are named idx0, idx1 and so on, and the counter only moves on when
+                        // an index is actually created.
+                        string createIndexQuery = "CREATE UNIQUE INDEX idx" + i + " ON " + Class_References.Access_tbl_Selected + " (" + col + ")";
+                        OleDbCommand createIndexCommand = new OleDbCommand(createIndexQuery, destConn);
+                        createIndexCommand.ExecuteNonQuery();
+
+                        i++;
+                    }
                 }
+
+                Console.WriteLine("Create PK with name = (" + PK_indexname + ") for column (" + PKname + ")");
+
+                // The constraint uses the index name taken from the source, so the key's name matches
+                // the default copy.
+                string setPrimaryKeyQuery = "ALTER TABLE " + Class_References.Access_tbl_Selected + " ADD CONSTRAINT " + PK_indexname + " PRIMARY KEY (" + PKname + ")";
+                OleDbCommand setPrimaryKeyCommand = new OleDbCommand(setPrimaryKeyQuery, destConn);
+                setPrimaryKeyCommand.ExecuteNonQuery();
+
+                destConn.Close();
             }
-
-            Console.WriteLine("Create PK with name = (" + PK_indexname + ") for column (" + PKname + ")");
-
-            // The constraint uses the index name taken from the source, so the key's name matches
-            // the default copy.
-            string setPrimaryKeyQuery = "ALTER TABLE " + Class_References.Access_tbl_Selected + " ADD CONSTRAINT " + PK_indexname + " PRIMARY KEY (" + PKname + ")";
-            OleDbCommand setPrimaryKeyCommand = new OleDbCommand(setPrimaryKeyQuery, destConn);
-            setPrimaryKeyCommand.ExecuteNonQuery();
-
-            destConn.Close();
 
             Console.WriteLine("Data copied successfully.");
             return true;
