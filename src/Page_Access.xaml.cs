@@ -324,17 +324,17 @@ namespace IxdaRix
             catch
             {
 
-                string col_lsit = "";
+                string colNames = "";
 
                 foreach (string val in Class_References.List_Indexes)
                 {
-                    col_lsit = col_lsit + val + ",  ";
+                    colNames = colNames + val + ",  ";
                 }
 
                 string cnt = "";
                 cnt = TBL_ACCESS.Rows.Count.ToString();
 
-                MessageBox.Show("Can not create new index number in columns \n" + col_lsit + "\nDuplicate must be removed before new record can be added", "Record Add Error", MessageBoxButton.OK, MessageBoxImage.Hand);
+                MessageBox.Show("Can not create new index number in columns \n" + colNames + "\nDuplicate must be removed before new record can be added", "Record Add Error", MessageBoxButton.OK, MessageBoxImage.Hand);
                 // NewRecord is reset so later cell edits go back to updating existing rows.
                 Class_References.NewRecord = false;
             }
@@ -547,11 +547,11 @@ namespace IxdaRix
 
             try
             {
-                DataColumn fieldExist = TBL_ACCESS.Columns[Class_References.SelectedColname];
-                Type fieldExist1 = fieldExist.DataType;
+                DataColumn selectedColumn = TBL_ACCESS.Columns[Class_References.SelectedColname];
+                Type fieldExist1 = selectedColumn.DataType;
                 Class_References.SelectedColType = fieldExist1.Name;
 
-                var Allowedcol = fieldExist.MaxLength;
+                var Allowedcol = selectedColumn.MaxLength;
 
                 // The key parameter is a string for text keys and Int32 otherwise. Access compares
                 // it against the key column's type.
@@ -565,7 +565,7 @@ namespace IxdaRix
                         {
                             try
                             {
-                                string oldValue1 = Convert.ToString(Class_References.PK_Value);
+                                string pkValue = Convert.ToString(Class_References.PK_Value);
 
                                 UPDATECell.Connection = OLEConnection_ACCESS;
                                 // OleDb parameters are positional. The names passed to
@@ -574,7 +574,7 @@ namespace IxdaRix
                                 UPDATECell.CommandText = "UPDATE [" + Class_References.Selected_TBL + "] SET [" + Class_References.SelectedColname + "] = ?" +
                                                          " where " + Class_References.PK_TBL + " = ?";
                                 UPDATECell.Parameters.AddWithValue("@NewValue", Class_References.NewValue);
-                                UPDATECell.Parameters.AddWithValue("@PKValue", oldValue1);
+                                UPDATECell.Parameters.AddWithValue("@PKValue", pkValue);
 
                                 UPDATECell.ExecuteNonQuery();
                             }
@@ -590,13 +590,13 @@ namespace IxdaRix
                         {
                             try
                             {
-                                string oldValue2 = Convert.ToString(Class_References.PK_Value);
+                                string pkValue = Convert.ToString(Class_References.PK_Value);
 
                                 UPDATECell.Connection = OLEConnection_ACCESS;
                                 UPDATECell.CommandText = "UPDATE [" + Class_References.Selected_TBL + "] SET [" + Class_References.SelectedColname + "] = ?" +
                                                          " where " + Class_References.PK_TBL + " = ?";
                                 UPDATECell.Parameters.AddWithValue("@NewValue", Convert.ToBoolean(Class_References.NewValue));
-                                UPDATECell.Parameters.AddWithValue("@PKValue", oldValue2);
+                                UPDATECell.Parameters.AddWithValue("@PKValue", pkValue);
 
                                 UPDATECell.ExecuteNonQuery();
                             }
@@ -612,16 +612,16 @@ namespace IxdaRix
                         {
                             try
                             {
-                                string oldValue3 = Convert.ToString(Class_References.PK_Value);
+                                string pkValue = Convert.ToString(Class_References.PK_Value);
                                 // Under a text key, any column that isn't String or Boolean gets
                                 // the value converted to the column's own type.
-                                object NewValue = Convert.ChangeType(Class_References.NewValue, fieldExist.DataType, System.Globalization.CultureInfo.InvariantCulture);
+                                object NewValue = Convert.ChangeType(Class_References.NewValue, selectedColumn.DataType, System.Globalization.CultureInfo.InvariantCulture);
 
                                 UPDATECell.Connection = OLEConnection_ACCESS;
                                 UPDATECell.CommandText = "UPDATE [" + Class_References.Selected_TBL + "] SET [" + Class_References.SelectedColname + "] = ?" +
                                                          " where " + Class_References.PK_TBL + " = ?";
                                 UPDATECell.Parameters.AddWithValue("@NewValue", NewValue);
-                                UPDATECell.Parameters.AddWithValue("@PKValue", oldValue3);
+                                UPDATECell.Parameters.AddWithValue("@PKValue", pkValue);
 
                                 UPDATECell.ExecuteNonQuery();
                             }
@@ -640,13 +640,13 @@ namespace IxdaRix
                         {
                             try
                             {
-                                int oldValue1 = Convert.ToInt32(Class_References.PK_Value);
+                                int pkValue = Convert.ToInt32(Class_References.PK_Value);
 
                                 UPDATECell.Connection = OLEConnection_ACCESS;
                                 UPDATECell.CommandText = "UPDATE [" + Class_References.Selected_TBL + "] SET [" + Class_References.SelectedColname + "] = ?" +
                                                          " where " + Class_References.PK_TBL + " = ?";
                                 UPDATECell.Parameters.AddWithValue("@NewValue", Class_References.NewValue);
-                                UPDATECell.Parameters.AddWithValue("@PKValue", oldValue1);
+                                UPDATECell.Parameters.AddWithValue("@PKValue", pkValue);
 
                                 UPDATECell.ExecuteNonQuery();
                             }
@@ -662,7 +662,7 @@ namespace IxdaRix
                         {
                             try
                             {
-                                int oldValue2 = Convert.ToInt32(Class_References.PK_Value);
+                                int pkValue = Convert.ToInt32(Class_References.PK_Value);
                                 string NewValue1 = Class_References.NewValue.ToString();
 
                                 UPDATECell.Connection = OLEConnection_ACCESS;
@@ -671,8 +671,8 @@ namespace IxdaRix
                                 // ChangeType with the invariant culture converts the text to the
                                 // column's own type. For example, "1.5" becomes 1.5 for a Double
                                 // column whatever the user's locale is.
-                                UPDATECell.Parameters.AddWithValue("@NewValue", Convert.ChangeType(NewValue1, fieldExist.DataType, System.Globalization.CultureInfo.InvariantCulture));
-                                UPDATECell.Parameters.AddWithValue("@PKValue", oldValue2);
+                                UPDATECell.Parameters.AddWithValue("@NewValue", Convert.ChangeType(NewValue1, selectedColumn.DataType, System.Globalization.CultureInfo.InvariantCulture));
+                                UPDATECell.Parameters.AddWithValue("@PKValue", pkValue);
 
                                 UPDATECell.ExecuteNonQuery();
                             }
@@ -786,9 +786,9 @@ namespace IxdaRix
             // captured key text parses as a whole number, as UPDATE does by PK_Type.
             bool isNum = Class_References.PK_Type != "String" && Int32.TryParse(Class_References.PK_Value, out int number1);
 
-            string oldValue1 = "";
+            string pkValue = "";
 
-            int oldValue_int = -1;
+            int pkValue_int = -1;
 
             // An empty PK_Value means no key was captured, for example for a row not yet saved, so
             // there is nothing to delete in the database.
@@ -798,9 +798,9 @@ namespace IxdaRix
 
                 DataGrid1.SelectedItem = DataGrid1.Items[index];
 
-                var row1 = (DataRowView)DataGrid1.SelectedItem;
+                var row = (DataRowView)DataGrid1.SelectedItem;
 
-                row1.Delete();
+                row.Delete();
 
                 if (Class_References.NewRecord)
                 {
@@ -815,28 +815,28 @@ namespace IxdaRix
             {
                 if (isNum)
                 {
-                    oldValue_int = Convert.ToInt32(Class_References.PK_Value);
+                    pkValue_int = Convert.ToInt32(Class_References.PK_Value);
                 }
                 else
                 {
-                    oldValue1 = Convert.ToString(Class_References.PK_Value);
+                    pkValue = Convert.ToString(Class_References.PK_Value);
                 }
 
 
-                OleDbCommand UPDATECell = new OleDbCommand();
-                UPDATECell.Connection = OLEConnection_ACCESS;
+                OleDbCommand DELETERecord = new OleDbCommand();
+                DELETERecord.Connection = OLEConnection_ACCESS;
 
                 if (isNum)
                 {
-                    UPDATECell.CommandText = "DELETE FROM " + Class_References.Selected_TBL + " WHERE " + Class_References.PK_TBL + " = ?";
-                    UPDATECell.Parameters.AddWithValue("@PKValue", oldValue_int);
+                    DELETERecord.CommandText = "DELETE FROM " + Class_References.Selected_TBL + " WHERE " + Class_References.PK_TBL + " = ?";
+                    DELETERecord.Parameters.AddWithValue("@PKValue", pkValue_int);
                 }
                 else
                 {
-                    UPDATECell.CommandText = "DELETE FROM " + Class_References.Selected_TBL + " WHERE " + Class_References.PK_TBL + " = ?";
-                    UPDATECell.Parameters.AddWithValue("@PKValue", oldValue1);
+                    DELETERecord.CommandText = "DELETE FROM " + Class_References.Selected_TBL + " WHERE " + Class_References.PK_TBL + " = ?";
+                    DELETERecord.Parameters.AddWithValue("@PKValue", pkValue);
                 }
-                UPDATECell.ExecuteNonQuery();
+                DELETERecord.ExecuteNonQuery();
 
 
 
@@ -890,9 +890,9 @@ namespace IxdaRix
 
                 // The match rule is picked from the column's type. Int32 columns use equality and
                 // anything else uses a LIKE substring match on the value as text.
-                Type fieldPK = TBL_ACCESS.Columns[Class_References.SelectedColname].DataType;
+                Type columnType = TBL_ACCESS.Columns[Class_References.SelectedColname].DataType;
 
-                if (fieldPK == typeof(int))
+                if (columnType == typeof(int))
                 {
                     bool isNum = Int32.TryParse(Class_References.Find_this, out int number1);
 
@@ -1127,13 +1127,13 @@ namespace IxdaRix
             {
                 this.Cursor = Cursors.Wait;
 
-                OleDbCommand UPDATECell = new OleDbCommand();
-                UPDATECell.Connection = OLEConnection_ACCESS;
+                OleDbCommand UPDATECol = new OleDbCommand();
+                UPDATECol.Connection = OLEConnection_ACCESS;
                 // A single UPDATE with no WHERE sets every row's target column from the source
                 // column of the same row. For example, "update T set B = A" copies A into B on
                 // every row.
-                UPDATECell.CommandText = "update " + Class_References.Selected_TBL + " set " + Class_References.SelectedColname + " = " + Class_References.CopyCol_name;
-                UPDATECell.ExecuteNonQuery();
+                UPDATECol.CommandText = "update " + Class_References.Selected_TBL + " set " + Class_References.SelectedColname + " = " + Class_References.CopyCol_name;
+                UPDATECol.ExecuteNonQuery();
 
                 Class_References.Copy_Col = false;
 
@@ -1304,8 +1304,8 @@ namespace IxdaRix
 
         private void columnHeader_Click(object sender, RoutedEventArgs e)
         {
-            var header1 = sender as DataGridColumnHeader;
-            if (header1 != null)
+            var header = sender as DataGridColumnHeader;
+            if (header != null)
             {
                 Console.WriteLine("click");
             }
@@ -1313,11 +1313,11 @@ namespace IxdaRix
 
         private void Mouse_Over(object sender, MouseEventArgs e)
         {
-            var header1 = sender as DataGridColumnHeader;
+            var header = sender as DataGridColumnHeader;
 
-            var dis_indexh = header1.DisplayIndex;
+            var dis_indexh = header.DisplayIndex;
 
-            var headerName = header1.Content.ToString().Replace("__", "_");
+            var headerName = header.Content.ToString().Replace("__", "_");
             // Hovering a header makes it the selected column, so the column menu items below act
             // on the column under the mouse.
             Class_References.SelectedColname = headerName;
@@ -1405,8 +1405,8 @@ namespace IxdaRix
             WindowCollection allWindows = Application.Current.Windows;
             foreach (var win in allWindows)
             {
-                var wins = win as Window;
-                if (wins.Name.ToString() == "WindowBatchLoad")
+                var window = win as Window;
+                if (window.Name.ToString() == "WindowBatchLoad")
                 {
                     running = true;
                 }
@@ -1414,8 +1414,8 @@ namespace IxdaRix
 
             if (!running)
             {
-                var testPage = new Window_BatchLoad();
-                testPage.Show();
+                var BatchLoadPage = new Window_BatchLoad();
+                BatchLoadPage.Show();
             }
         }
 
@@ -1436,7 +1436,7 @@ namespace IxdaRix
         /// original. The original is deleted first because File.Move won't overwrite an existing
         /// file.
         /// </summary>
-        public static void CompactAccessDB(string connectionString, string mdwfilename)
+        public static void CompactAccessDB(string connectionString, string mdbfilename)
         {
             try
             {
@@ -1447,8 +1447,8 @@ namespace IxdaRix
                 oParams[1] = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + "C:\\Seltalor3\\database\\Temp.mdb" + ";Jet OLEDB:Engine Type=5"; //the engine type number represents the JET engine type ie. JET 4.0
                 objJRO.GetType().InvokeMember("CompactDatabase", System.Reflection.BindingFlags.InvokeMethod, null, objJRO, oParams);
 
-                File.Delete(mdwfilename);
-                File.Move("C:\\Seltalor3\\database\\Temp.mdb", mdwfilename);
+                File.Delete(mdbfilename);
+                File.Move("C:\\Seltalor3\\database\\Temp.mdb", mdbfilename);
 
 
                 // The COM object is released explicitly so the JRO engine lets go of the database
@@ -1724,8 +1724,8 @@ namespace IxdaRix
 
         private void mnuLoadList_Click(object sender, RoutedEventArgs e)
         {
-            Window_DefaultList WindowPage1 = new Window_DefaultList();
-            WindowPage1.Show();
+            Window_DefaultList DefaultListPage = new Window_DefaultList();
+            DefaultListPage.Show();
         }
 
 
@@ -1744,17 +1744,16 @@ namespace IxdaRix
 
             RegistryKey rk = Registry.CurrentUser.CreateSubKey(@"Software\NorveDex\IxdaRix\ColSortAccess" + @"\" + DBname + @"\" + Class_References.Access_tbl_Selected);
 
-            var testt = e.Column.Header;
-            var testt1 = testt.ToString().Replace("__", "_");
+            var header = e.Column.Header.ToString().Replace("__", "_");
 
-            var xx = e.Column.DisplayIndex;
+            var position = e.Column.DisplayIndex;
 
-            rk.SetValue(testt1, xx);
+            rk.SetValue(header, position);
             rk.Close();
 
 
 
-            Console.WriteLine("New Indx " + testt1 + " - " + xx);
+            Console.WriteLine("New Indx " + header + " - " + position);
         }
 
 
@@ -1764,15 +1763,15 @@ namespace IxdaRix
         private void mnuCopyTBL_Click(object sender, RoutedEventArgs e)
         {
             Class_References.MessageType = "CopyTBL";
-            Window_MessageBox InfoPage = new Window_MessageBox();
-            InfoPage.Show();
+            Window_MessageBox MessageBoxPage = new Window_MessageBox();
+            MessageBoxPage.Show();
         }
 
         private void mnuRenameTBL_Click(object sender, RoutedEventArgs e)
         {
             Class_References.MessageType = "RenameTBL";
-            Window_MessageBox InfoPage = new Window_MessageBox();
-            InfoPage.Show();
+            Window_MessageBox MessageBoxPage = new Window_MessageBox();
+            MessageBoxPage.Show();
         }
         /// <summary>
         /// Makes a copy of the selected table under the name in NewRenameTBLname. The copy gets a
