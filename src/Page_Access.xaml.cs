@@ -316,9 +316,6 @@ namespace IxdaRix
                 DataGridRow rowcont = (DataGridRow)DataGrid1.ItemContainerGenerator.ContainerFromItem(DataGrid1.Items[DataGrid1.SelectedIndex]);
                 rowcont.MoveFocus(new TraversalRequest(FocusNavigationDirection.Next));
 
-                DataGridCellInfo cell = DataGrid1.CurrentCell;
-                DataGridColumn column = cell.Column;
-
                 GetIndexCols();
             }
             catch
@@ -330,9 +327,6 @@ namespace IxdaRix
                 {
                     colNames = colNames + val + ",  ";
                 }
-
-                string cnt = "";
-                cnt = TBL_ACCESS.Rows.Count.ToString();
 
                 MessageBox.Show("Can not create new index number in columns \n" + colNames + "\nDuplicate must be removed before new record can be added", "Record Add Error", MessageBoxButton.OK, MessageBoxImage.Hand);
                 // NewRecord is reset so later cell edits go back to updating existing rows.
@@ -428,9 +422,7 @@ namespace IxdaRix
                         CreatePrimaryKey();
                     }
 
-                    DataColumn fieldExist1 = TBL_ACCESS.Columns[Class_References.SelectedColname];
-                    Type fieldExist2 = fieldExist1.DataType;
-                    Class_References.SelectedColType = fieldExist2.Name;
+                    Class_References.SelectedColType = TBL_ACCESS.Columns[Class_References.SelectedColname].DataType.Name;
                     Console.WriteLine("Col Type: " + Class_References.SelectedColType);
 
                 }
@@ -548,10 +540,7 @@ namespace IxdaRix
             try
             {
                 DataColumn selectedColumn = TBL_ACCESS.Columns[Class_References.SelectedColname];
-                Type fieldExist1 = selectedColumn.DataType;
-                Class_References.SelectedColType = fieldExist1.Name;
-
-                var Allowedcol = selectedColumn.MaxLength;
+                Class_References.SelectedColType = selectedColumn.DataType.Name;
 
                 // The key parameter is a string for text keys and Int32 otherwise. Access compares
                 // it against the key column's type.
@@ -663,7 +652,6 @@ namespace IxdaRix
                             try
                             {
                                 int pkValue = Convert.ToInt32(Class_References.PK_Value);
-                                string NewValue1 = Class_References.NewValue.ToString();
 
                                 UPDATECell.Connection = OLEConnection_ACCESS;
                                 UPDATECell.CommandText = "UPDATE [" + Class_References.Selected_TBL + "] SET [" + Class_References.SelectedColname + "] = ?" +
@@ -671,7 +659,7 @@ namespace IxdaRix
                                 // ChangeType with the invariant culture converts the text to the
                                 // column's own type. For example, "1.5" becomes 1.5 for a Double
                                 // column whatever the user's locale is.
-                                UPDATECell.Parameters.AddWithValue("@NewValue", Convert.ChangeType(NewValue1, selectedColumn.DataType, System.Globalization.CultureInfo.InvariantCulture));
+                                UPDATECell.Parameters.AddWithValue("@NewValue", Convert.ChangeType(Class_References.NewValue, selectedColumn.DataType, System.Globalization.CultureInfo.InvariantCulture));
                                 UPDATECell.Parameters.AddWithValue("@PKValue", pkValue);
 
                                 UPDATECell.ExecuteNonQuery();
@@ -742,11 +730,10 @@ namespace IxdaRix
         /// </summary>
         private string GetPK(string table)
         {
-            OleDbConnection conn = OLEConnection_ACCESS;
-            if (conn != null)
+            if (OLEConnection_ACCESS != null)
             {
                 // For Primary_Keys, restriction 2 is TABLE_NAME.
-                DataTable dt = conn.GetOleDbSchemaTable(OleDbSchemaGuid.Primary_Keys, new object[] { null, null, table });
+                DataTable dt = OLEConnection_ACCESS.GetOleDbSchemaTable(OleDbSchemaGuid.Primary_Keys, new object[] { null, null, table });
                 if (dt.Rows.Count > 0)
                 {
                     return dt.Rows[0]["COLUMN_NAME"].ToString();
@@ -784,7 +771,7 @@ namespace IxdaRix
         {
             // The key parameter is sent as Int32 only when the key column is not text and the
             // captured key text parses as a whole number, as UPDATE does by PK_Type.
-            bool isNum = Class_References.PK_Type != "String" && Int32.TryParse(Class_References.PK_Value, out int number1);
+            bool isNum = Class_References.PK_Type != "String" && Int32.TryParse(Class_References.PK_Value, out _);
 
             string pkValue = "";
 
@@ -894,7 +881,7 @@ namespace IxdaRix
 
                 if (columnType == typeof(int))
                 {
-                    bool isNum = Int32.TryParse(Class_References.Find_this, out int number1);
+                    bool isNum = Int32.TryParse(Class_References.Find_this, out _);
 
                     if (isNum)
                     {
@@ -991,10 +978,9 @@ namespace IxdaRix
             DataGrid1.ScrollIntoView(DataGrid1.Items[DataGrid1.SelectedIndex], DataGrid1.Columns[Class_References.col_index]);
 
 
-            DataGridRow row = (DataGridRow)DataGrid1.ItemContainerGenerator.ContainerFromItem(DataGrid1.Items[itemIndex]);
             DataGrid1.CurrentCell = new DataGridCellInfo(DataGrid1.Items[itemIndex], DataGrid1.Columns[Class_References.col_index]);
 
-            row = DataGrid1.ItemContainerGenerator.ContainerFromIndex(DataGrid1.SelectedIndex) as DataGridRow;
+            DataGridRow row = DataGrid1.ItemContainerGenerator.ContainerFromIndex(DataGrid1.SelectedIndex) as DataGridRow;
 
             DataGridCell dgCell = DataGrid1.Columns[Class_References.col_index].GetCellContent(row).Parent as DataGridCell;
 
@@ -1021,13 +1007,12 @@ namespace IxdaRix
 
         private void Datagrid1_CM_PasteRecord(object sender, RoutedEventArgs e)
         {
-            DataRow newDR = newRow;
             // The values of the copied row go into the row created by the last add. Both newRow
             // and sourceRow must already be set. The new row keeps its placeholder key, because
             // the copied key would clash with the original's unique key.
-            object placeholderKey = newDR[Class_References.PK_TBL];
-            newDR.ItemArray = sourceRow.ItemArray.Clone() as object[]; //Array of data
-            newDR[Class_References.PK_TBL] = placeholderKey;
+            object placeholderKey = newRow[Class_References.PK_TBL];
+            newRow.ItemArray = sourceRow.ItemArray.Clone() as object[]; //Array of data
+            newRow[Class_References.PK_TBL] = placeholderKey;
         }
 
         private void DataGrid1_KeyDown(object sender, KeyEventArgs e)
@@ -1048,10 +1033,9 @@ namespace IxdaRix
 
         private void PasteCommand(object sender, ExecutedRoutedEventArgs e)
         {
-            DataRow newDR = newRow;
-            object placeholderKey = newDR[Class_References.PK_TBL];
-            newDR.ItemArray = sourceRow.ItemArray.Clone() as object[]; //Array of data
-            newDR[Class_References.PK_TBL] = placeholderKey;
+            object placeholderKey = newRow[Class_References.PK_TBL];
+            newRow.ItemArray = sourceRow.ItemArray.Clone() as object[]; //Array of data
+            newRow[Class_References.PK_TBL] = placeholderKey;
         }
 
         private void DeleteCommand(object sender, ExecutedRoutedEventArgs e)
@@ -1101,9 +1085,6 @@ namespace IxdaRix
 
             DataGridRow rowcont = (DataGridRow)DataGrid1.ItemContainerGenerator.ContainerFromItem(DataGrid1.Items[DataGrid1.SelectedIndex]);
             rowcont.MoveFocus(new TraversalRequest(FocusNavigationDirection.Next));
-
-            DataGridCellInfo cell = DataGrid1.CurrentCell;
-            DataGridColumn column = cell.Column;
 
             EvnAccess_TriggerAddrecordStatus();
         }
@@ -1314,8 +1295,6 @@ namespace IxdaRix
         private void Mouse_Over(object sender, MouseEventArgs e)
         {
             var header = sender as DataGridColumnHeader;
-
-            var dis_indexh = header.DisplayIndex;
 
             var headerName = header.Content.ToString().Replace("__", "_");
             // Hovering a header makes it the selected column, so the column menu items below act
@@ -1706,10 +1685,9 @@ namespace IxdaRix
                 }
             }
 
-            OleDbConnection conn = OLEConnection_sourceDB;
-            if (conn != null)
+            if (OLEConnection_sourceDB != null)
             {
-                DataTable dt = conn.GetOleDbSchemaTable(OleDbSchemaGuid.Primary_Keys, new object[] { null, null, table });
+                DataTable dt = OLEConnection_sourceDB.GetOleDbSchemaTable(OleDbSchemaGuid.Primary_Keys, new object[] { null, null, table });
                 if (dt.Rows.Count > 0)
                 {
                     // The schema rows are already read, so the connection is closed first.
