@@ -393,7 +393,7 @@ namespace IxdaRix
 
                     if (Class_References.PK_TBL != null)
                     {
-                        int itemCount = TBL_SQL.Columns.IndexOf(Class_References.PK_TBL);
+                        int index_PK = TBL_SQL.Columns.IndexOf(Class_References.PK_TBL);
 
                         DataColumn dataColumn = TBL_SQL.Columns[Class_References.SelectedColname];
                         Type dataType = dataColumn.DataType;
@@ -401,9 +401,9 @@ namespace IxdaRix
                         Console.WriteLine("Col Type: " + Class_References.SelectedColType);
 
 
-                        if ((DataGrid1.Items[Convert.ToInt32(Class_References.SelectedRowint)] as DataRowView).Row.ItemArray[itemCount] != null)
+                        if ((DataGrid1.Items[Convert.ToInt32(Class_References.SelectedRowint)] as DataRowView).Row.ItemArray[index_PK] != null)
                         {
-                            Class_References.PK_Value = (DataGrid1.Items[Convert.ToInt32(Class_References.SelectedRowint)] as DataRowView).Row.ItemArray[itemCount].ToString();
+                            Class_References.PK_Value = (DataGrid1.Items[Convert.ToInt32(Class_References.SelectedRowint)] as DataRowView).Row.ItemArray[index_PK].ToString();
                         }
                     }
                     else
@@ -489,12 +489,12 @@ namespace IxdaRix
                     {
                         if (!string.IsNullOrEmpty(Class_References.NewValue))
                         {
-                            string currValStr = System.Convert.ToString(Class_References.PK_Value);
+                            string pkValue = System.Convert.ToString(Class_References.PK_Value);
 
                             cmd.Connection = Connection_SQL;
                             cmd.CommandText = "UPDATE [" + Class_References.Selected_TBL + "] SET [" + Class_References.SelectedColname + "] = @newValue where " + Class_References.PK_TBL + " = @pkValue";
                             cmd.Parameters.AddWithValue("@newValue", Class_References.NewValue);
-                            cmd.Parameters.AddWithValue("@pkValue", currValStr);
+                            cmd.Parameters.AddWithValue("@pkValue", pkValue);
                             cmd.ExecuteNonQuery();
                         }
                     }
@@ -504,12 +504,12 @@ namespace IxdaRix
                         {
                             try
                             {
-                                string currValStr = System.Convert.ToString(Class_References.PK_Value);
+                                string pkValue = System.Convert.ToString(Class_References.PK_Value);
 
                                 cmd.Connection = Connection_SQL;
                                 cmd.CommandText = "UPDATE [" + Class_References.Selected_TBL + "] SET [" + Class_References.SelectedColname + "] = @newValue where " + Class_References.PK_TBL + " = @pkValue";
                                 cmd.Parameters.AddWithValue("@newValue", Convert.ToBoolean(Class_References.NewValue));
-                                cmd.Parameters.AddWithValue("@pkValue", currValStr);
+                                cmd.Parameters.AddWithValue("@pkValue", pkValue);
                                 cmd.ExecuteNonQuery();
                             }
                             catch (Exception ex)
@@ -522,13 +522,13 @@ namespace IxdaRix
                     {
                         if (!string.IsNullOrEmpty(Class_References.NewValue))
                         {
-                            string currValStr = System.Convert.ToString(Class_References.PK_Value);
+                            string pkValue = System.Convert.ToString(Class_References.PK_Value);
                             object newVal = Convert.ChangeType(Class_References.NewValue, TBL_SQL.Columns[Class_References.SelectedColname].DataType, System.Globalization.CultureInfo.InvariantCulture);
 
                             cmd.Connection = Connection_SQL;
                             cmd.CommandText = "UPDATE [" + Class_References.Selected_TBL + "] SET [" + Class_References.SelectedColname + "] = @newValue where " + Class_References.PK_TBL + " = @pkValue";
                             cmd.Parameters.AddWithValue("@newValue", newVal);
-                            cmd.Parameters.AddWithValue("@pkValue", currValStr);
+                            cmd.Parameters.AddWithValue("@pkValue", pkValue);
                             cmd.ExecuteNonQuery();
                         }
                     }
@@ -539,12 +539,12 @@ namespace IxdaRix
                     {
                         if (!string.IsNullOrEmpty(Class_References.NewValue))
                         {
-                            int currVal = System.Convert.ToInt32(Class_References.PK_Value);
+                            int pkValue = System.Convert.ToInt32(Class_References.PK_Value);
 
                             cmd.Connection = Connection_SQL;
                             cmd.CommandText = "UPDATE [" + Class_References.Selected_TBL + "] SET [" + Class_References.SelectedColname + "] = @newValue where " + Class_References.PK_TBL + " = @pkValue";
                             cmd.Parameters.AddWithValue("@newValue", Class_References.NewValue);
-                            cmd.Parameters.AddWithValue("@pkValue", currVal);
+                            cmd.Parameters.AddWithValue("@pkValue", pkValue);
                             cmd.ExecuteNonQuery();
                         }
                     }
@@ -552,13 +552,13 @@ namespace IxdaRix
                     {
                         if (!string.IsNullOrEmpty(Class_References.NewValue))
                         {
-                            int currVal = System.Convert.ToInt32(Class_References.PK_Value);
+                            int pkValue = System.Convert.ToInt32(Class_References.PK_Value);
                             object newVal = Convert.ChangeType(Class_References.NewValue, TBL_SQL.Columns[Class_References.SelectedColname].DataType, System.Globalization.CultureInfo.InvariantCulture);
 
                             cmd.Connection = Connection_SQL;
                             cmd.CommandText = "UPDATE [" + Class_References.Selected_TBL + "] SET [" + Class_References.SelectedColname + "] = @newValue where " + Class_References.PK_TBL + " = @pkValue";
                             cmd.Parameters.AddWithValue("@newValue", newVal);
-                            cmd.Parameters.AddWithValue("@pkValue", currVal);
+                            cmd.Parameters.AddWithValue("@pkValue", pkValue);
                             cmd.ExecuteNonQuery();
                         }
                     }
@@ -680,7 +680,7 @@ namespace IxdaRix
         private void Find_This()
         {
 
-            int cnt = 0;
+            int itemIndex = 0;
 
 
             DataGrid1.SelectionMode = DataGridSelectionMode.Single;
@@ -706,7 +706,7 @@ namespace IxdaRix
 
                 Type type = TBL_SQL.Columns[Class_References.SelectedColname].DataType;
 
-                DataRow[] DR;
+                DataRow[] foundRows;
 
                 if (type == typeof(Int32))
                 {
@@ -714,7 +714,7 @@ namespace IxdaRix
 
                     if (result)
                     {
-                        DR = TBL_SQL.Select(Class_References.SelectedColname + " = " + Class_References.Find_this);
+                        foundRows = TBL_SQL.Select(Class_References.SelectedColname + " = " + Class_References.Find_this);
 
                     }
                     else
@@ -731,15 +731,15 @@ namespace IxdaRix
                 }
                 else
                 {
-                    DR = TBL_SQL.Select("Convert(" + Class_References.SelectedColname + ", 'System.String') like '%" + (Class_References.Find_this ?? "").Replace("'", "''") + "%'");
+                    foundRows = TBL_SQL.Select("Convert(" + Class_References.SelectedColname + ", 'System.String') like '%" + (Class_References.Find_this ?? "").Replace("'", "''") + "%'");
                     
                 }
                
                 
-                Class_References.Find_Total = DR.Length;
+                Class_References.Find_Total = foundRows.Length;
                 Class_References.List_pkeys.Clear();
 
-                foreach (DataRow foundRow in DR)
+                foreach (DataRow foundRow in foundRows)
                 {
                     Class_References.List_pkeys.Add(foundRow[Class_References.PK_TBL].ToString());
                 }
@@ -777,7 +777,7 @@ namespace IxdaRix
                 Class_References.Found_ListCount = Class_References.Found_ListCount + 1;
             }
 
-            cnt = 0;
+            itemIndex = 0;
 
             //get record by selecting item found in list
             foreach (DataRowView rw in DataGrid1.Items)
@@ -798,27 +798,27 @@ namespace IxdaRix
                         break;
                     }
                 }
-                cnt = cnt + 1;
+                itemIndex = itemIndex + 1;
             }
 
 
-            DataGrid1.SelectedItem = DataGrid1.Items[cnt];
+            DataGrid1.SelectedItem = DataGrid1.Items[itemIndex];
             DataGrid1.ScrollIntoView(DataGrid1.Items[DataGrid1.SelectedIndex], DataGrid1.Columns[Class_References.col_index]);
 
 
             // Row container of the found record
-            DataGridRow dataGridRow = (DataGridRow)DataGrid1.ItemContainerGenerator.ContainerFromItem(DataGrid1.Items[cnt]);
+            DataGridRow dataGridRow = (DataGridRow)DataGrid1.ItemContainerGenerator.ContainerFromItem(DataGrid1.Items[itemIndex]);
 
 
             //Select current cell to be focused
-            DataGrid1.CurrentCell = new DataGridCellInfo(DataGrid1.Items[cnt], DataGrid1.Columns[Class_References.col_index]);
+            DataGrid1.CurrentCell = new DataGridCellInfo(DataGrid1.Items[itemIndex], DataGrid1.Columns[Class_References.col_index]);
 
             DataGridRow row = DataGrid1.ItemContainerGenerator.ContainerFromIndex(DataGrid1.SelectedIndex) as DataGridRow;
 
 
             //get cell using column index
-            DataGridCell cell2 = DataGrid1.Columns[Class_References.col_index].GetCellContent(row).Parent as DataGridCell;
-            cell2.Focus();
+            DataGridCell cell = DataGrid1.Columns[Class_References.col_index].GetCellContent(row).Parent as DataGridCell;
+            cell.Focus();
 
             //hide the next-button
             if (Class_References.Find_Total <= (Class_References.Found_ListCount + 1))
@@ -843,8 +843,8 @@ namespace IxdaRix
                 int selIndex = DataGrid1.SelectedIndex;
                 DataGrid1.SelectedItem = DataGrid1.Items[selIndex];
 
-                DataRowView R = (DataRowView)DataGrid1.SelectedItem;
-                R.Delete();
+                DataRowView row = (DataRowView)DataGrid1.SelectedItem;
+                row.Delete();
 
                 if (Class_References.NewRecord) Class_References.NewRecord = false;
 
@@ -854,12 +854,12 @@ namespace IxdaRix
             else
             {
                 //A text key is sent as text, any other key as a whole number, as in UpdateCell
-                object currVal = Class_References.PK_Type == "String" ? (object)Class_References.PK_Value : System.Convert.ToInt32(Class_References.PK_Value);
+                object pkValue = Class_References.PK_Type == "String" ? (object)Class_References.PK_Value : System.Convert.ToInt32(Class_References.PK_Value);
 
                 SqlCommand cmd = new SqlCommand();
                 cmd.Connection = Connection_SQL;
                 cmd.CommandText = "DELETE FROM " + Class_References.Selected_TBL + " WHERE " + Class_References.PK_TBL + " = @pkValue";
-                cmd.Parameters.AddWithValue("@pkValue", currVal);
+                cmd.Parameters.AddWithValue("@pkValue", pkValue);
                 cmd.ExecuteNonQuery();
 
                 TBL_SQL.AcceptChanges();
@@ -868,8 +868,8 @@ namespace IxdaRix
                int selIndex = DataGrid1.SelectedIndex;
                 DataGrid1.SelectedItem = DataGrid1.Items[selIndex];
 
-                DataRowView R = (DataRowView)DataGrid1.SelectedItem;
-                R.Delete();
+                DataRowView row = (DataRowView)DataGrid1.SelectedItem;
+                row.Delete();
 
                 TBL_SQL.AcceptChanges();
                 Adapter_SQL.Update(TBL_SQL);
@@ -940,7 +940,7 @@ namespace IxdaRix
         #endregion
 
 
-        #region RIGT_CLICK header menu
+        #region RIGHT_CLICK header menu
         private void Datagrid1_CM_AddPasteRecord(object sender, RoutedEventArgs e)
         {
             //ID must get set
@@ -985,7 +985,7 @@ namespace IxdaRix
         #endregion
 
 
-        #region RIGT_CLICK header menu Columns
+        #region RIGHT_CLICK header menu Columns
         private void Datagrid1_CM_CopyCol(object sender, RoutedEventArgs e)
         {
             Class_References.CopyCol_name = Class_References.SelectedColname;
@@ -1018,7 +1018,7 @@ namespace IxdaRix
         #endregion
 
 
-        #region RIGT_CLICK header menu to find duplicates & missing records
+        #region RIGHT_CLICK header menu to find duplicates & missing records
         private void Datagrid1_CM_FindDuplicates(object sender, RoutedEventArgs e)
         {
             Class_References.WindowInfoType = "Dup";
@@ -1501,13 +1501,13 @@ namespace IxdaRix
         private void GetOLEDatabaseForSelected_TBL()
         {
             //Get source path from local default
-            string appExe = "c:\\Softwin3\\config\\default\\database.mdb";
+            string configPath = "c:\\Softwin3\\config\\default\\database.mdb";
 
-            string cs1 = @"Provider=Microsoft.Jet.OLEDB.4.0;" +
-                            "Data Source=" + appExe + @";" +
+            string configConnection = @"Provider=Microsoft.Jet.OLEDB.4.0;" +
+                            "Data Source=" + configPath + @";" +
                             "Persist Security Info=False";
 
-            OLEConnection_ConfigDB = new OleDbConnection(cs1);
+            OLEConnection_ConfigDB = new OleDbConnection(configConnection);
             OLEConnection_ConfigDB.Open();
             TBL_ConfigDB.Clear();
 
@@ -1520,10 +1520,10 @@ namespace IxdaRix
 
             if (TBL_ConfigDB.Rows.Count > 0)
             {
-                foreach (DataRow row1 in TBL_ConfigDB.Rows)
+                foreach (DataRow row in TBL_ConfigDB.Rows)
                 {
-                    GetOLEDBforTBL(Convert.ToInt16(row1[1])); //Get access mdb to get data from
-                    Console.WriteLine("all - " + row1[0].ToString()); //Get acces table                
+                    GetOLEDBforTBL(Convert.ToInt16(row[1])); //Get access mdb to get data from
+                    Console.WriteLine("all - " + row[0].ToString()); //Get acces table                
                 }
             }
 
@@ -1536,13 +1536,13 @@ namespace IxdaRix
         private void InsertFromDefault()
         {
             string myTBLname = Class_References.Selected_TBL;
-            string appExe = "c:\\Softwin3\\database\\default\\" + OLEDBforTBL;
+            string sourcePath = "c:\\Softwin3\\database\\default\\" + OLEDBforTBL;
 
 
-            string cs1 = $@"Provider=Microsoft.Jet.OLEDB.4.0;Data Source={appExe};Persist Security Info=False";
-            string cs2 = $@"Server={Class_References.SQL_InstanceName};Database={Class_References.Selected_DB};Uid={Class_References.SQL_Username};Pwd={Class_References.SQL_Password};Connect Timeout=10;User Instance=false;";
+            string sourceConnection = $@"Provider=Microsoft.Jet.OLEDB.4.0;Data Source={sourcePath};Persist Security Info=False";
+            string destinationConnection = $@"Server={Class_References.SQL_InstanceName};Database={Class_References.Selected_DB};Uid={Class_References.SQL_Username};Pwd={Class_References.SQL_Password};Connect Timeout=10;User Instance=false;";
 
-            using (SqlConnection sqlConnection = new SqlConnection(cs2))
+            using (SqlConnection sqlConnection = new SqlConnection(destinationConnection))
             {
                 sqlConnection.Open();
 
@@ -1554,7 +1554,7 @@ namespace IxdaRix
                 }
             }
 
-            using (OleDbConnection oleDbConnection = new OleDbConnection(cs1))
+            using (OleDbConnection oleDbConnection = new OleDbConnection(sourceConnection))
             {
                 oleDbConnection.Open();
 
@@ -1566,7 +1566,7 @@ namespace IxdaRix
 
                 string createTableCommand = GenerateCreateTableQuery(schemaTable, tableName);
 
-                using (SqlConnection sqlConnection = new SqlConnection(cs2))
+                using (SqlConnection sqlConnection = new SqlConnection(destinationConnection))
                 {
                     sqlConnection.Open();
 
@@ -1581,7 +1581,7 @@ namespace IxdaRix
                 }
             }
             
-            using (SqlConnection sqlConnection = new SqlConnection(cs2))
+            using (SqlConnection sqlConnection = new SqlConnection(destinationConnection))
             {
                 sqlConnection.Open();
 
@@ -1632,10 +1632,10 @@ namespace IxdaRix
 
         private void RunSelectedtblList()
         {
-            string cbDB_item = Path.GetFileName(Class_References.Selected_DB);
+            string DBname = Path.GetFileName(Class_References.Selected_DB);
 
             string exePath = AppDomain.CurrentDomain.BaseDirectory;
-            string filePath = exePath + "\\" + "SQLTBL_" + cbDB_item + ".lst";
+            string filePath = exePath + "\\" + "SQLTBL_" + DBname + ".lst";
 
 
             // Read the lines from the file
@@ -1732,14 +1732,14 @@ namespace IxdaRix
 
             if (OLEConnection_sourceDB.State == ConnectionState.Open) OLEConnection_sourceDB.Close();
               
-            string file_exe = Path.GetFileName(Class_References.Access_DB_Selected);
-            Console.WriteLine(file_exe);
+            string DBname = Path.GetFileName(Class_References.Access_DB_Selected);
+            Console.WriteLine(DBname);
 
             //Get source path from local default
-            string appExe = "c:\\Softwin3\\database\\default\\" + OLEDBforTBL;
+            string sourcePath = "c:\\Softwin3\\database\\default\\" + OLEDBforTBL;
   
             OLEConnection_sourceDB.ConnectionString = @"Provider=Microsoft.Jet.OLEDB.4.0;" +
-                    "Data Source=" + appExe + @";" +
+                    "Data Source=" + sourcePath + @";" +
                     "Persist Security Info=False";
 
             OLEConnection_sourceDB.Open();      
@@ -1778,7 +1778,7 @@ namespace IxdaRix
         }
         #endregion
 
-        #region COPY/RENAME/DELETE TAABLES
+        #region COPY/RENAME/DELETE TABLES
         private void mnuCopyTBL_Click(object sender, RoutedEventArgs e)
         {
             Class_References.MessageType = "CopyTBL";
@@ -1914,8 +1914,8 @@ namespace IxdaRix
 
             if (result == MessageBoxResult.Yes)
             {
-                string tableName = Class_References.Selected_DB;
-                Console.WriteLine(tableName);
+                string DBname = Class_References.Selected_DB;
+                Console.WriteLine(DBname);
                 string connectionString = "Server=" + Class_References.SQL_InstanceName + ";Database=" + Class_References.Selected_DB + ";" +
                                       "Uid=" + Class_References.SQL_Username + ";Pwd=" + Class_References.SQL_Password +
                                       ";Connect Timeout=10;User Instance=false;";
