@@ -318,7 +318,6 @@ namespace IxdaRix
             try
             {                                            
                 Class_References.NewRecord = true;
-                DataRowCollection rows = TBL_SQL.Rows;
                 newRow = TBL_SQL.NewRow();
                 
                 if (Class_References.PK_Type == "String")
@@ -339,10 +338,6 @@ namespace IxdaRix
                 DataGridRow row = (DataGridRow)DataGrid1.ItemContainerGenerator.ContainerFromItem(DataGrid1.Items[DataGrid1.SelectedIndex]);
                 row.MoveFocus(new TraversalRequest(FocusNavigationDirection.Next));
 
-
-                DataGridCellInfo currentCellInfo = DataGrid1.CurrentCell;
-                DataGridColumn currentColumn = currentCellInfo.Column;
-
                 System.Console.WriteLine("Check Xref " + TBL_SQL.Columns.IndexOf(Class_References.PK_TBL).ToString());
 
                 GetIndexCols();
@@ -355,8 +350,6 @@ namespace IxdaRix
                 {
                     colNames = colNames + name + ",  ";
                 }
-                string iRec2 = "";
-                iRec2 = TBL_SQL.Rows.Count.ToString();
 
                 MessageBox.Show("Can not create new index number in columns \n" + colNames + "\nDuplicate must be removed before new record can be added", "Record Add Error", MessageBoxButton.OK, MessageBoxImage.Error);
             }
@@ -629,7 +622,6 @@ namespace IxdaRix
             foreach (DataColumn column in schemaTable.Columns)
             {
                 string colName = column.ColumnName;
-                bool colIsNullable = column.AllowDBNull;
                 bool colIsPrimary = schemaTable.PrimaryKey.Contains(column);
 
                 if (colIsPrimary)
@@ -710,7 +702,7 @@ namespace IxdaRix
 
                 if (type == typeof(Int32))
                 {
-                    bool result = int.TryParse(Class_References.Find_this, out int number);
+                    bool result = int.TryParse(Class_References.Find_this, out _);
 
                     if (result)
                     {
@@ -777,8 +769,6 @@ namespace IxdaRix
                 Class_References.Found_ListCount = Class_References.Found_ListCount + 1;
             }
 
-            itemIndex = 0;
-
             //get record by selecting item found in list
             foreach (DataRowView rw in DataGrid1.Items)
             {
@@ -804,10 +794,6 @@ namespace IxdaRix
 
             DataGrid1.SelectedItem = DataGrid1.Items[itemIndex];
             DataGrid1.ScrollIntoView(DataGrid1.Items[DataGrid1.SelectedIndex], DataGrid1.Columns[Class_References.col_index]);
-
-
-            // Row container of the found record
-            DataGridRow dataGridRow = (DataGridRow)DataGrid1.ItemContainerGenerator.ContainerFromItem(DataGrid1.Items[itemIndex]);
 
 
             //Select current cell to be focused
@@ -973,10 +959,6 @@ namespace IxdaRix
             // Set focus on the new row
             DataGridRow row = (DataGridRow)DataGrid1.ItemContainerGenerator.ContainerFromItem(DataGrid1.Items[DataGrid1.SelectedIndex]);
             row.MoveFocus(new TraversalRequest(FocusNavigationDirection.Next));
-
-
-            DataGridCellInfo currentCellInfo = DataGrid1.CurrentCell;
-            DataGridColumn currentColumn = currentCellInfo.Column;
 
 
             //Display new record in count
@@ -1162,7 +1144,6 @@ namespace IxdaRix
         private void Mouse_Over(object sender, MouseEventArgs e)
         {
             var header = sender as DataGridColumnHeader;
-            int x = header.DisplayIndex;
             
             string colName = header.Content.ToString().Replace("__", "_");
 
@@ -1805,7 +1786,6 @@ namespace IxdaRix
                                       "Uid=" + Class_References.SQL_Username + ";Pwd=" + Class_References.SQL_Password +
                                       ";Connect Timeout=10;User Instance=false;";
 
-            string sTBLname = Class_References.Selected_TBL.ToString();
             string sourceTablePath = Class_References.Selected_TBL.ToString();
             string destinationTablePath = Class_References.NewRenameTBLname;
             string pkFieldName = null;
@@ -1864,7 +1844,6 @@ namespace IxdaRix
                                       "Uid=" + Class_References.SQL_Username + ";Pwd=" + Class_References.SQL_Password +
                                       ";Connect Timeout=10;User Instance=false;";
 
-            string sTBLname = Class_References.Selected_TBL.ToString();
             string sourceTablePath = Class_References.Selected_TBL.ToString();
             string destinationTablePath = Class_References.NewRenameTBLname;
             string pkFieldName = null;
@@ -1897,7 +1876,7 @@ namespace IxdaRix
                 using (SqlCommand renameCommand = new SqlCommand(renameCommandText, connection))
                 {
                     renameCommand.Parameters.AddWithValue("@oldName", sourceTablePath);
-                    renameCommand.Parameters.AddWithValue("@newName", (object)destinationTablePath ?? string.Empty);
+                    renameCommand.Parameters.AddWithValue("@newName", destinationTablePath ?? string.Empty);
                     renameCommand.ExecuteNonQuery();
                     Console.WriteLine($"Table renamed from '{sourceTablePath}' to '{destinationTablePath}' successfully.");
                     ReloadSQLDB();
