@@ -174,13 +174,10 @@ namespace IxdaRix
         {
             //if tbl contains column - "REFERENCE"
             //make displayindex 0
-            int index_PK = -1;
-
             for (int i = 0; i < DataGrid1.Columns.Count; i++)
             {
                 if (DataGrid1.Columns[i].Header.ToString() == "REFERENCE")
                 {
-                    index_PK = i;
                     DataGrid1.Columns[i].DisplayIndex = 0;
                     break;
                 }

@@ -286,12 +286,10 @@ namespace IxdaRix
 
         internal void Sort_DataGrid()
         {                    
-            int indexToMove = -1;
             for (int i = 0; i < DataGrid1.Columns.Count; i++)
             {
                 if (DataGrid1.Columns[i].Header.ToString() == "REFERENCE")
                 {
-                    indexToMove = i;
                     DataGrid1.Columns[i].DisplayIndex = 0;
                     break; // Stop searching once "REFERENCE" column is found
                 }
