@@ -1478,14 +1478,14 @@ namespace IxdaRix
             string sourceConnection = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + Class_References.Access_DB_Selected + ";Persist Security Info=False";
             string tableName = Class_References.Access_tbl_Selected;
 
-            using (OleDbConnection conn1 = new OleDbConnection(sourceConnection))
+            using (OleDbConnection connection = new OleDbConnection(sourceConnection))
             {
                 string query = "DROP TABLE " + tableName;
-                OleDbCommand command = new OleDbCommand(query, conn1);
+                OleDbCommand command = new OleDbCommand(query, connection);
 
                 try
                 {
-                    conn1.Open();
+                    connection.Open();
                     command.ExecuteNonQuery();
                     Console.WriteLine("Table " + tableName + " deleted successfully.");
                 }
@@ -1514,12 +1514,12 @@ namespace IxdaRix
             string destinationConnection = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + Class_References.Access_DB_Selected + ";Persist Security Info=False";
 
             // Open connections
-            using (OleDbConnection conn1 = new OleDbConnection(sourceConnection))
+            using (OleDbConnection sourceConn = new OleDbConnection(sourceConnection))
             {
-                using (OleDbConnection conn2 = new OleDbConnection(destinationConnection))
+                using (OleDbConnection destinationConn = new OleDbConnection(destinationConnection))
                 {
-                    conn1.Open();
-                    conn2.Open();
+                    sourceConn.Open();
+                    destinationConn.Open();
 
 
                     // The statement runs on the source connection. The IN clause makes the working
@@ -1528,7 +1528,7 @@ namespace IxdaRix
                     string copyQuery = "SELECT * INTO [" + Class_References.Access_tbl_Selected + "] IN '" + Class_References.Access_DB_Selected + "' FROM [" + Class_References.Access_tbl_Selected + "]";
                     try
                     {
-                        using (OleDbCommand copyCommand = new OleDbCommand(copyQuery, conn1))
+                        using (OleDbCommand copyCommand = new OleDbCommand(copyQuery, sourceConn))
                         {
                             copyCommand.ExecuteNonQuery();
                         }

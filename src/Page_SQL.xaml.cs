@@ -1254,7 +1254,7 @@ namespace IxdaRix
 
         private void Attach_As_defaultDB()
         {
-            string connectionString1 = "Server=" + Class_References.SQL_InstanceName + ";" +
+            string connectionString = "Server=" + Class_References.SQL_InstanceName + ";" +
                                         "Uid=" + Class_References.SQL_Username + ";" +
                                         "Pwd=" + Class_References.SQL_Password + ";" +
                                         "Connect Timeout=10;User Instance=false;";
@@ -1271,7 +1271,7 @@ namespace IxdaRix
                (FILENAME = '{nameDatabaseLDF}') 
             FOR ATTACH";
 
-            using (SqlConnection connection = new SqlConnection(connectionString1))
+            using (SqlConnection connection = new SqlConnection(connectionString))
             {
                 SqlCommand command = new SqlCommand(sqlCommand, connection);
 
@@ -1347,11 +1347,11 @@ namespace IxdaRix
 
         private void InsertFromDefault_SQLtoSQL()
         {
-            string connectionString1 = "Server=" + Class_References.SQL_InstanceName + ";Database=" + "Default_" + Class_References.Selected_DB + ";" +
+            string sourceConnectionString = "Server=" + Class_References.SQL_InstanceName + ";Database=" + "Default_" + Class_References.Selected_DB + ";" +
                               "Uid=" + Class_References.SQL_Username + ";Pwd=" + Class_References.SQL_Password +
                               ";Connect Timeout=10;User Instance=false;";
 
-            string connectionString2 = "Server=" + Class_References.SQL_InstanceName + ";Database=" + Class_References.Selected_DB + ";" +
+            string destinationConnectionString = "Server=" + Class_References.SQL_InstanceName + ";Database=" + Class_References.Selected_DB + ";" +
                                       "Uid=" + Class_References.SQL_Username + ";Pwd=" + Class_References.SQL_Password +
                                       ";Connect Timeout=10;User Instance=false;";
 
@@ -1361,7 +1361,7 @@ namespace IxdaRix
 
 
             // SQL command to drop the table
-            using (SqlConnection connection = new SqlConnection(connectionString2))
+            using (SqlConnection connection = new SqlConnection(destinationConnectionString))
             {
                 connection.Open();
                 string dropTableCommand = "DROP TABLE IF EXISTS " + tableName;
@@ -1375,7 +1375,7 @@ namespace IxdaRix
             }
 
             // Connect to the source database
-            using (SqlConnection sourceConnection = new SqlConnection(connectionString1))
+            using (SqlConnection sourceConnection = new SqlConnection(sourceConnectionString))
             {
                 sourceConnection.Open();
                 SqlCommand sourceCommand = new SqlCommand("SELECT * FROM " + tableName, sourceConnection);
@@ -1386,7 +1386,7 @@ namespace IxdaRix
 
 
                 // Connect to the destination database
-                using (SqlConnection destinationConnection = new SqlConnection(connectionString2))
+                using (SqlConnection destinationConnection = new SqlConnection(destinationConnectionString))
                 {
                     destinationConnection.Open();
 
@@ -1933,7 +1933,7 @@ namespace IxdaRix
         {
             try
             {
-                string connectionString1 = "Server=" + Class_References.SQL_InstanceName + ";Database=" + Class_References.Selected_DB + ";" +
+                string connectionString = "Server=" + Class_References.SQL_InstanceName + ";Database=" + Class_References.Selected_DB + ";" +
                                           "Uid=" + Class_References.SQL_Username + ";Pwd=" + Class_References.SQL_Password +
                                           ";Connect Timeout=10;User Instance=false;";
 
@@ -1959,7 +1959,7 @@ namespace IxdaRix
                 }
 
 
-                using (SqlConnection connection = new SqlConnection(connectionString1))
+                using (SqlConnection connection = new SqlConnection(connectionString))
                 {
                     connection.Open();
 
