@@ -1030,9 +1030,8 @@ namespace IxdaRix
 
         private void PasteCommand(object sender, ExecutedRoutedEventArgs e)
         {
-            object placeholderKey = newRow[Class_References.PK_TBL];
-            newRow.ItemArray = sourceRow.ItemArray.Clone() as object[]; //Array of data
-            newRow[Class_References.PK_TBL] = placeholderKey;
+            // Ctrl+V pastes the same way as the context menu.
+            Datagrid1_CM_PasteRecord(sender, e);
         }
 
         private void DeleteCommand(object sender, ExecutedRoutedEventArgs e)

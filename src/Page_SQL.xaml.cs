@@ -901,12 +901,8 @@ namespace IxdaRix
 
         private void PasteCommand(object sender, ExecutedRoutedEventArgs e)
         {
-            DataRow destRow = ((DataRowView)DataGrid1.SelectedItem).Row;
-
-            //paste data to the selected destination row, which keeps its own key
-            object destKey = destRow[Class_References.PK_TBL];
-            destRow.ItemArray = sourceRow.ItemArray.Clone() as object[];
-            destRow[Class_References.PK_TBL] = destKey;
+            //Ctrl+V pastes the same way as the context menu
+            Datagrid1_CM_PasteRecord(sender, e);
             Console.WriteLine("paste");
         }
 
