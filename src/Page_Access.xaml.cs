@@ -1024,8 +1024,8 @@ namespace IxdaRix
 
         private void CopyCommand(object sender, ExecutedRoutedEventArgs e)
         {
-            copyIntRow = DataGrid1.SelectedIndex;
-            sourceRow = ((DataRowView)DataGrid1.SelectedItem).Row;
+            // Ctrl+C copies the same way as the context menu.
+            Datagrid1_CM_CopyRecord(sender, e);
         }
 
         private void PasteCommand(object sender, ExecutedRoutedEventArgs e)

@@ -895,7 +895,8 @@ namespace IxdaRix
 
         private void CopyCommand(object sender, ExecutedRoutedEventArgs e)
         {
-            sourceRow = ((DataRowView)DataGrid1.SelectedItem).Row;
+            //Ctrl+C copies the same way as the context menu
+            Datagrid1_CM_CopyRecord(sender, e);
             Console.WriteLine("copy");
         }
 
