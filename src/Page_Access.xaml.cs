@@ -1164,8 +1164,8 @@ namespace IxdaRix
             Hashtable hash = new Hashtable();
             Hashtable dupFound = new Hashtable();
 
-            ArrayList dupRows = new ArrayList();
-            ArrayList dupRows1 = new ArrayList();
+            ArrayList repeatedValueRows = new ArrayList();
+            ArrayList duplicateRows = new ArrayList();
 
             foreach (DataRow dRow in dTable.Rows)
             {
@@ -1175,7 +1175,7 @@ namespace IxdaRix
                 {
                     if (!dupFound.Contains(dRow[colName]))
                     {
-                        dupRows.Add(dRow);
+                        repeatedValueRows.Add(dRow);
                         dupFound.Add(dRow[colName], string.Empty);
                     }
                 }
@@ -1185,7 +1185,7 @@ namespace IxdaRix
                 }
             }
 
-            foreach (DataRow dRow1 in dupRows)
+            foreach (DataRow dRow1 in repeatedValueRows)
             {
                 foreach (DataRow dRow2 in dTable.Rows)
                 {
@@ -1193,14 +1193,14 @@ namespace IxdaRix
                     // repeated value, including the first occurrence that the first pass skipped.
                     if ((dRow2[colName].ToString()) == (dRow1[colName].ToString()))
                     {
-                        dupRows1.Add(dRow2);
+                        duplicateRows.Add(dRow2);
                     }
                 }
             }
 
-            Class_References.InfoFound = dupRows1.Count;
+            Class_References.InfoFound = duplicateRows.Count;
 
-            foreach (DataRow row in dupRows1)
+            foreach (DataRow row in duplicateRows)
             {
                 DataRow rw = Class_References.tbl_Duplicates.NewRow();
                 rw[0] = row[Class_References.PK_TBL].ToString();
@@ -1670,8 +1670,8 @@ namespace IxdaRix
             OLEConnection_sourceDB.Open();
 
 
-            DataTable schema1 = OLEConnection_sourceDB.GetOleDbSchemaTable(OleDbSchemaGuid.Indexes, new object[] { null, null, null, null, table });
-            foreach (DataRow row in schema1.Rows)
+            DataTable indexes = OLEConnection_sourceDB.GetOleDbSchemaTable(OleDbSchemaGuid.Indexes, new object[] { null, null, null, null, table });
+            foreach (DataRow row in indexes.Rows)
             {
                 // A key spread over several columns gives several rows with the same index name,
                 // so which row is taken doesn't matter.

@@ -1561,9 +1561,9 @@ namespace IxdaRix
             {
                 sqlConnection.Open();
 
-                string query1 = "ALTER TABLE " +myTBLname+" ALTER COLUMN " +PKname+" INT NOT NULL";
-                SqlCommand command1 = new SqlCommand(query1, sqlConnection);
-                command1.ExecuteNonQuery();                
+                string alterColumnQuery = "ALTER TABLE " +myTBLname+" ALTER COLUMN " +PKname+" INT NOT NULL";
+                SqlCommand alterColumnCommand = new SqlCommand(alterColumnQuery, sqlConnection);
+                alterColumnCommand.ExecuteNonQuery();                
 
                 string query = "ALTER TABLE " +myTBLname+ " ADD CONSTRAINT " +PK_indexname+" PRIMARY KEY ("+PKname+")";
                 SqlCommand command = new SqlCommand(query, sqlConnection);
