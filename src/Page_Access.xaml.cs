@@ -189,13 +189,12 @@ namespace IxdaRix
             RegistryKey rk = Registry.CurrentUser.OpenSubKey(@"Software\NorveDex\IxdaRix\ColSortAccess" + @"\" + DBname + @"\" + Class_References.Access_tbl_Selected);
             if (rk != null)
             {
-                foreach (var name in rk.GetValueNames().OrderBy(n => Convert.ToInt32(rk.GetValue(n))))
+                foreach (var saved in rk.GetValueNames().Select(n => new { name = n, position = Convert.ToInt32(rk.GetValue(n)) }).OrderBy(s => s.position))
                 {
-                    int position = Convert.ToInt32(rk.GetValue(name));
-                    DataGridColumn column = DataGrid1.Columns.FirstOrDefault(c => c.Header.ToString().Replace("__", "_") == name);
-                    if (column != null && position < DataGrid1.Columns.Count)
+                    DataGridColumn column = DataGrid1.Columns.FirstOrDefault(c => c.Header.ToString().Replace("__", "_") == saved.name);
+                    if (column != null && saved.position < DataGrid1.Columns.Count)
                     {
-                        column.DisplayIndex = position;
+                        column.DisplayIndex = saved.position;
                     }
                 }
                 rk.Close();
