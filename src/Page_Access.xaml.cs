@@ -1057,8 +1057,7 @@ namespace IxdaRix
         {
             Class_References.NewRecord = true;
 
-            copyIntRow = DataGrid1.SelectedIndex;
-            sourceRow = ((DataRowView)DataGrid1.SelectedItem).Row;
+            Datagrid1_CM_CopyRecord(sender, e);
 
             newRow = TBL_ACCESS.NewRow();
             // Clone copies the array of values. Reference-type values stay shared, but the field

@@ -929,7 +929,7 @@ namespace IxdaRix
 
             //get the source row to copy
             copyIntRow = DataGrid1.SelectedIndex;
-            sourceRow = ((DataRowView)DataGrid1.SelectedItem).Row;
+            Datagrid1_CM_CopyRecord(sender, e);
 
             newRow = TBL_SQL.NewRow();
             newRow.ItemArray = sourceRow.ItemArray.Clone() as object[];
