@@ -23,7 +23,8 @@ namespace IxdaRix
             txt_Table.Text = "Add records to table " + Table_Selected();
         }
 
-        private string Table_Selected()
+        // Page_SQL keeps its table in Selected_TBL; Page_Access also in Access_tbl_Selected.
+        internal static string Table_Selected()
         {
             return Class_References.Selected_View == "SQL" ? Class_References.Selected_TBL : Class_References.Access_tbl_Selected;
         }

@@ -18,11 +18,8 @@ namespace IxdaRix
         {
             InitializeComponent();
 
-            // Page_SQL keeps its table in Selected_TBL; Page_Access also in Access_tbl_Selected.
-            string table = Class_References.Selected_View == "SQL" ? Class_References.Selected_TBL : Class_References.Access_tbl_Selected;
-
             Title = Class_References.MessageType == "CopyTBL" ? "Copy table" : "Rename table";
-            txt_Message.Text = Title + " " + table + " to:";
+            txt_Message.Text = Title + " " + Window_BatchLoad.Table_Selected() + " to:";
         }
 
         private void btn_OK_Click(object sender, RoutedEventArgs e)
