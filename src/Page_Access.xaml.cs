@@ -1183,15 +1183,15 @@ namespace IxdaRix
                 }
             }
 
-            foreach (DataRow dRow1 in repeatedValueRows)
+            foreach (DataRow repeatedRow in repeatedValueRows)
             {
-                foreach (DataRow dRow2 in dTable.Rows)
+                foreach (DataRow tableRow in dTable.Rows)
                 {
                     // The second pass compares the values as strings and gathers every row with a
                     // repeated value, including the first occurrence that the first pass skipped.
-                    if ((dRow2[colName].ToString()) == (dRow1[colName].ToString()))
+                    if ((tableRow[colName].ToString()) == (repeatedRow[colName].ToString()))
                     {
-                        duplicateRows.Add(dRow2);
+                        duplicateRows.Add(tableRow);
                     }
                 }
             }
